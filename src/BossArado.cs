@@ -329,7 +329,7 @@ public class BossArado : Enemy, ITFSMClient
     {
         static float finishDelay = 4f;
 
-        public override void ExecutionDone(ITFSMClient obj)
+        public override void PrepareToExecute(ITFSMClient obj)
         {
             BossArado arado = obj as BossArado;
             arado.startSwitchWeapon = Time.time;

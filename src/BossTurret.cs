@@ -235,6 +235,7 @@ public class BossTurret : Enemy, ITFSMClient
         TFSM.Instance.RegisterState<SpreadToLeft>(typeof(BossTurret));
         TFSM.Instance.RegisterState<SpreadToRight>(typeof(BossTurret));
         TFSM.Instance.RegisterState<Die>(typeof(BossTurret));
+        TFSM.Instance.RegisterState<Idle>(typeof(BossTurret));
 
         AlterState(typeof(Intro));
         CoroutineManager.StartCoroutine(ExecuteFSM());

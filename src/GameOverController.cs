@@ -77,7 +77,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         }
         recordsData.totalWave += scoreData.wave;
         recordsData.numGamePlayed += 1;
-        recordsData.waveRatio = recordsData.totalWave / recordsData.numGamePlayed;
+        recordsData.waveRatio = (float)recordsData.totalWave / recordsData.numGamePlayed;
         recordsData.secondsPlayed += Time.realtimeSinceStartup;
 
 		saveController.UnequipAllPurchase();
@@ -422,7 +422,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
 
             for (int i = 0; i < controller.recordsData.rankName.Length; i++)
             {
-                if (controller.recordsData.totalMedals + controller.scoreData.medals >= controller.recordsData.requiredMedals[i])
+                if (controller.recordsData.totalMedals >= controller.recordsData.requiredMedals[i])
                 {
                     rank = i + 1;
                 }
@@ -475,7 +475,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
                 else
                 {
                     int medalRequired = controller.recordsData.requiredMedals[rank];
-                    int currentMedal = controller.recordsData.totalMedals + controller.scoreData.medals;
+                    int currentMedal = controller.recordsData.totalMedals;
                     int neededMedals = medalRequired - currentMedal;
                     controller.lblRankProgession.text = neededMedals.ToString() + " more medals to rank up !";
                 }

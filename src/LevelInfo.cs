@@ -78,7 +78,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
     {
         try 
         {
-            Messenger.RemoveListener<bool>("PauseGame", OnPauseButtonPress);
+            Messenger.RemoveListener<bool>("PauseButtonPress", OnPauseButtonPress);
             Messenger.RemoveListener("GameIntroDone", OnGameIntroDone);
             Messenger.RemoveListener<bool>("EndingGame", OnQuitGame);
             Messenger.RemoveListener<GameObject>("PlayerDie", OnPlayerDie);
@@ -352,7 +352,8 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
                     }
                     if (enemyQueue.Count + enemiesOnScreen > spawnAmount)
                     {
-                        for (int i = 0; i < spawnAmount - enemiesOnScreen; i++)
+                        int count = spawnAmount - enemiesOnScreen;
+                        for (int i = 0; i < count; i++)
                         {
                             SpawnEnemy(enemyQueue[0] as GameObject, info, i);
                             enemyQueue.RemoveAt(0);
@@ -761,11 +762,6 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
     void SaveGameWave()
     {
-        recordsData.totalGold += scoreData.gold;
-        recordsData.totalMedals += scoreData.medals;
-        recordsData.totalKills += scoreData.kills;
-        recordsData.totalMissionsCompleted += scoreData.missionsCompleted;
-        armoryData.playerGold += scoreData.gold;
         saveController.SaveArmoryStatus();
         saveController.SavePlayerRecords();
         saveController.SaveMissionRecords();

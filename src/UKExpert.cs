@@ -50,7 +50,7 @@ public  class UKExpert : Avoidance
 	{
 		while (this.enabled)
 		{
-	        if (Time.time - this.timeStarted > maxSecs[this.levelAchieved])
+	        if (this.levelData.playerObject.name.Contains("PlayerUK") && Time.time - this.timeStarted > maxSecs[this.levelAchieved])
 	        {	 
 		      Messenger.Broadcast<Mission>("MissionAccomplished", this);
 	        }

@@ -1,0 +1,102 @@
+/*
+ * Runs the game's routines (IEnumerable methods) apart from MonoBehaviour.StartCoroutine: every
+ * frame each routine runs to its next yield, on game time. It runs itself: on first use it makes
+ * a hidden runner object that is kept across scenes and steps the routines in its Update. A
+ * routine can be paused or destroyed through its handle; the pause menu holds them all.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class CoroutineManager
+{
+	public class WaitForSeconds
+	{
+		public float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	private class Runner : MonoBehaviour
+	{
+		void Update()
+		{
+			CoroutineManager.UpdateAll();
+		}
+	}
+
+	private static Runner runner;
+	private static List<CoroutineBase> routines = new List<CoroutineBase>();
+	private static bool allPaused;
+
+	public static CoroutineBase StartCoroutine(IEnumerable routine)
+	{
+		MakeRunner();
+
+		CoroutineBase coroutine = new CoroutineBase(routine.GetEnumerator());
+		routines.Add(coroutine);
+
+		// As with Unity's own, the routine runs to its first yield at once.
+		if(!allPaused)
+			coroutine.Step();
+
+		return coroutine;
+	}
+
+	public static void DestroyCoroutine(CoroutineBase coroutine)
+	{
+		if(coroutine == null)
+			return;
+
+		coroutine.Stop();
+		routines.Remove(coroutine);
+	}
+
+	public static void PauseAllCoroutines()
+	{
+		allPaused = true;
+	}
+
+	public static void ResumeAllCoroutines()
+	{
+		allPaused = false;
+	}
+
+	private static void MakeRunner()
+	{
+		// A destroyed runner (the engine dropped every object) compares equal to null; the
+		// routines it was running went with it.
+		if(runner != null)
+			return;
+
+		routines.Clear();
+		allPaused = false;
+
+		GameObject runnerObject = new GameObject("CoroutineManager");
+		Object.DontDestroyOnLoad(runnerObject);
+		runner = runnerObject.AddComponent<Runner>();
+	}
+
+	private static void UpdateAll()
+	{
+		if(allPaused)
+			return;
+
+		// Routines started during this frame's steps wait for the next frame.
+		CoroutineBase[] current = routines.ToArray();
+		for(int i = 0; i < current.Length; i++)
+		{
+			current[i].Update(Time.deltaTime);
+		}
+
+		routines.RemoveAll(IsFinished);
+	}
+
+	private static bool IsFinished(CoroutineBase coroutine)
+	{
+		return coroutine.isFinished;
+	}
+}
