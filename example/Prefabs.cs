@@ -267,13 +267,14 @@ public static class Prefabs
 		turret.straightAttackInterval = 4f;
 	}
 
-	// Turret anchors ("turret1".., facing -z) in the order the boss fills them.
-	static Transform[] TurretAnchors(GameObject root, params Vector3[] points)
+	// Turret anchors (prefix1.., facing -z) in the order the boss fills them; a turret is named
+	// after its anchor in capitals.
+	static Transform[] TurretAnchors(GameObject root, string prefix, params Vector3[] points)
 	{
 		Transform[] anchors = new Transform[points.Length];
 		for(int i = 0; i < points.Length; i++)
 		{
-			anchors[i] = Child(root, "turret" + (i + 1), points[i].x, points[i].y, points[i].z, 180f).transform;
+			anchors[i] = Child(root, prefix + (i + 1), points[i].x, points[i].y, points[i].z, 180f).transform;
 		}
 		return anchors;
 	}
@@ -286,7 +287,7 @@ public static class Prefabs
 		boss.debris = Debris;
 		boss.rewards = Rewards(5, 1f);
 		boss.turret = BossTurret;
-		boss.turretPositions = TurretAnchors(root, new Vector3(-4f, 0f, 0f), new Vector3(4f, 0f, 0f),
+		boss.turretPositions = TurretAnchors(root, "turret", new Vector3(-4f, 0f, 0f), new Vector3(4f, 0f, 0f),
 			new Vector3(-8f, 0f, 0f), new Vector3(8f, 0f, 0f));
 		boss.numberOfTurret = 2;
 	}
@@ -345,7 +346,7 @@ public static class Prefabs
 			plane.speed = 10f;
 			plane.explosion = Explosion;
 			plane.health = 100f;
-			plane.damage = 4f;
+			plane.damage = 6f;
 			plane.shootCooldown = 0.25f;
 			plane.damageMissile = 20f;
 			plane.missileCooldown = 1f;
@@ -408,7 +409,7 @@ public static class Prefabs
 		ship.debris = Debris;
 		ship.rewards = Rewards(5, 1f);
 		ship.turret = ShipTurret;
-		ship.turretPositions = TurretAnchors(root, new Vector3(0f, 2.5f, -10f), new Vector3(0f, 2.5f, 10f));
+		ship.turretPositions = TurretAnchors(root, "shipturret", new Vector3(0f, 2.5f, -10f), new Vector3(0f, 2.5f, 10f));
 		ship.numberOfTurret = 2;
 		ship.attackType = 1;
 	}

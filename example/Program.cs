@@ -49,7 +49,7 @@ public static class Program
 			break;
 		case "key":
 			KeyCode key;
-			if(Enum.TryParse<KeyCode>(rest, out key)) { Engine.PressKey(key); return; }
+			if(Enum.TryParse<KeyCode>(rest, true, out key)) { Engine.PressKey(key); return; }
 			break;
 		case "tilt":
 			if(Pair(args, out x, out y)) { Engine.SetAcceleration(new Vector3(x, y, 0f)); return; }

@@ -291,7 +291,9 @@ public static class Scenes
 		camera.AddComponent<Camera>();
 		camera.AddComponent<CameraShake>();
 
-		Make("Audio", null).tag = "Audio";
+		GameObject audio = Make("Audio", null);
+		audio.tag = "Audio";
+		audio.AddComponent<AudioController>();
 
 		// The sea: what falling planes splash into.
 		GameObject water = Make("Water", null, 0f, -15f, 60f);
@@ -336,12 +338,13 @@ public static class Scenes
 		gui.UIBg = Make("UIBg", hud);
 		gui.fadeLayer = Make("FadeLayer", hud).AddComponent<UISprite>();
 
-		gui.tutorialX = Make("TutorialX", gui.centerAnchor);
-		gui.tutorialY = Make("TutorialY", gui.centerAnchor);
-		gui.tutorialShoot = Make("TutorialShoot", gui.centerAnchor);
-		gui.tutorialComplete = Make("TutorialComplete", gui.centerAnchor);
-		gui.tutorialJoypad = Hidden("TutorialJoypad", gui.centerAnchor);
-		gui.tutorialShootJoypad = Hidden("TutorialShootJoypad", gui.centerAnchor);
+		// Tutorial hints; a tap on one closes it and moves the tutorial on.
+		gui.tutorialX = Tutorial("TutorialX", gui.centerAnchor);
+		gui.tutorialY = Tutorial("TutorialY", gui.centerAnchor);
+		gui.tutorialShoot = Tutorial("TutorialShoot", gui.centerAnchor);
+		gui.tutorialComplete = Tutorial("TutorialComplete", gui.centerAnchor);
+		gui.tutorialJoypad = Tutorial("TutorialJoypad", gui.centerAnchor);
+		gui.tutorialShootJoypad = Tutorial("TutorialShootJoypad", gui.centerAnchor);
 
 		gui.healthBar = Make("HealthBar", gui.leftAnchor).AddComponent<UIProgressBar>();
 		gui.healthBar.value = 1f;
@@ -391,6 +394,13 @@ public static class Scenes
 		Broadcaster("Quit", gui.pauseMenu, "EndingGame", true);
 		gui.pauseCalibrateText = Label("CalibrateText", gui.pauseMenu, "").gameObject;
 		gui.pauseCalibrateButton = Make("CalibrateButton", gui.pauseMenu);
+	}
+
+	static GameObject Tutorial(string name, GameObject parent)
+	{
+		GameObject panel = Hidden(name, parent);
+		panel.AddComponent<TutorialPanel>();
+		return panel;
 	}
 
 	static T Consumable<T>(string name, GameObject parent) where T : MonoBehaviour

@@ -13,6 +13,7 @@ public class CoroutineBase
 	private float waitLeft;
 	private bool paused;
 	private bool finished;
+	internal bool held;
 
 	internal CoroutineBase(IEnumerator routine)
 	{
@@ -47,7 +48,7 @@ public class CoroutineBase
 	// One frame of deltaTime game time.
 	internal void Update(float deltaTime)
 	{
-		if(finished || paused)
+		if(finished || paused || held)
 			return;
 
 		if(waitLeft > 0f)
@@ -60,7 +61,7 @@ public class CoroutineBase
 		Step();
 	}
 
-	internal void Step()
+	private void Step()
 	{
 		try
 		{

@@ -1,8 +1,9 @@
 /*
  * Runs the game's routines (IEnumerable methods) apart from MonoBehaviour.StartCoroutine: every
  * frame each routine runs to its next yield, on game time. It runs itself: on first use it makes
- * a hidden runner object that is kept across scenes and steps the routines in its Update. A
- * routine can be paused or destroyed through its handle; the pause menu holds them all.
+ * a hidden runner object that is kept across scenes and steps the routines in its Update, a new
+ * routine from the next frame on. A routine can be paused or destroyed through its handle; the
+ * pause menu holds all the routines running at that moment until it resumes them.
  */
 using UnityEngine;
 using System.Collections;
@@ -30,7 +31,6 @@ public class CoroutineManager
 
 	private static Runner runner;
 	private static List<CoroutineBase> routines = new List<CoroutineBase>();
-	private static bool allPaused;
 
 	public static CoroutineBase StartCoroutine(IEnumerable routine)
 	{
@@ -38,10 +38,6 @@ public class CoroutineManager
 
 		CoroutineBase coroutine = new CoroutineBase(routine.GetEnumerator());
 		routines.Add(coroutine);
-
-		// As with Unity's own, the routine runs to its first yield at once.
-		if(!allPaused)
-			coroutine.Step();
 
 		return coroutine;
 	}
@@ -57,12 +53,14 @@ public class CoroutineManager
 
 	public static void PauseAllCoroutines()
 	{
-		allPaused = true;
+		foreach(CoroutineBase coroutine in routines)
+			coroutine.held = true;
 	}
 
 	public static void ResumeAllCoroutines()
 	{
-		allPaused = false;
+		foreach(CoroutineBase coroutine in routines)
+			coroutine.held = false;
 	}
 
 	private static void MakeRunner()
@@ -73,7 +71,6 @@ public class CoroutineManager
 			return;
 
 		routines.Clear();
-		allPaused = false;
 
 		GameObject runnerObject = new GameObject("CoroutineManager");
 		Object.DontDestroyOnLoad(runnerObject);
@@ -82,9 +79,6 @@ public class CoroutineManager
 
 	private static void UpdateAll()
 	{
-		if(allPaused)
-			return;
-
 		// Routines started during this frame's steps wait for the next frame.
 		CoroutineBase[] current = routines.ToArray();
 		for(int i = 0; i < current.Length; i++)

@@ -64,7 +64,9 @@ public class MissionsController : MonoBehaviour
 			listening = false;
 		}
 
-		if(missionsData == null)
+		// Not a Unity null test: when SavedMissions goes with the same scene, its missions are
+		// still to be disabled.
+		if((object)missionsData == null)
 			return;
 
 		foreach(int index in missionsData.currentMissions)

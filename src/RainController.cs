@@ -66,4 +66,8 @@ public class RainController : MonoBehaviour {
 		cloudFrontColor = new Color(tmpColor.r, tmpColor.g, tmpColor.b);
 		
 	}
+
+	void OnDisable(){
+		Messenger.RemoveListener<int>("WaveChange", OnWaveChange);
+	}
 }
