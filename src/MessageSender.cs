@@ -1,23 +1,18 @@
 /*
- * Stands in for the native bridge: Send(method, message) is answered by a SendMessage of method
- * with message to every active object of the scene (ChartboostController.OnLoadLevel, for
- * instance). The objects are listed by the engine stand-in's driver (Engine.Objects), as Unity 4
- * offers no plain call for it that the stand-in keeps.
+ * Stands in for the native bridge: the native side answers Send(method, message) by sending
+ * method with message back to the plug-ins' object ("PluginsController"), whose
+ * ChartboostController.OnLoadLevel loads that scene.
  */
 using UnityEngine;
-using System.Collections.Generic;
 
 public static class MessageSender
 {
 	public static void Send(string method, string message)
 	{
-		List<GameObject> objects = new List<GameObject>(Engine.Objects);
-		foreach(GameObject target in objects)
+		GameObject plugins = GameObject.FindGameObjectWithTag("PluginsController");
+		if(plugins)
 		{
-			if(target && target.activeInHierarchy)
-			{
-				target.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
-			}
+			plugins.SendMessage(method, message, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
