@@ -38,7 +38,6 @@ public class UIToggle : MonoBehaviour {
 	}
 
 	public bool isChecked {
-		get { return isOn; }
 		set { Set(value); }
 	}
 

@@ -5,7 +5,6 @@
 //                                                      runs, Awake/OnEnable wait until it returns
 //   Engine.Prefab(string name, Action<GameObject> build) -> GameObject
 //                                                      an asset for Resources.Load (built once, never ticked)
-//   Engine.LoadLevel(string name)                      = Application.LoadLevel
 //   Engine.Step()                                      one frame of 0.02 s (times Time.timeScale)
 //   Engine.Run(float seconds)                          Round(seconds / 0.02) frames
 //   Engine.Find(string name) -> GameObject             a live scene object by name (active or not)
@@ -16,8 +15,8 @@
 //   Engine.Reset()                                     drops all scene objects, time, input (for tests)
 //   Engine.scene                                       the last scene loaded with LoadLevel
 // Unity members also offered for the start: new GameObject(name), GameObject.AddComponent<T>(),
-// GameObject.tag {set}, GameObject.activeInHierarchy, Transform.SetParent, SphereCollider.center,
-// BoxCollider.size/center, Random.seed {set}, PlayerPrefs.path (not Unity's: the prefs file).
+// GameObject.tag {set}, GameObject.activeInHierarchy, Transform.SetParent, BoxCollider.size, Color.a,
+// Random.seed {set}, PlayerPrefs.path (not Unity's: the prefs file).
 //
 // A frame: pending Start calls; the fixed steps (FixedUpdate, then triggers; one per 0.02 s of scaled
 // time, so one a frame at timeScale 1 and none while the game is paused with timeScale ~0); Update;
@@ -87,11 +86,6 @@ namespace UnityEngine
 			GameObject go;
 			prefabs.TryGetValue(name, out go);
 			return go;
-		}
-
-		public static void LoadLevel(string name)
-		{
-			Application.LoadLevel(name);
 		}
 
 		public static GameObject Find(string name)
@@ -182,7 +176,6 @@ namespace UnityEngine
 			Time.m_DeltaTime = 0;
 			Time.m_Realtime = 0;
 			Time.timeScale = 1f;
-			Application.backgroundLoadingPriority = ThreadPriority.Normal;
 			Input.buttons.Clear();
 			Input.keysDown.Clear();
 			Input.m_Acceleration = Vector3.zero;
@@ -585,16 +578,11 @@ namespace UnityEngine
 
 	public enum ThreadPriority
 	{
-		Low = 0,
-		BelowNormal = 1,
-		Normal = 2,
 		High = 4
 	}
 
 	public sealed class Application
 	{
-		static ThreadPriority m_Priority = ThreadPriority.Normal;
-
 		Application()
 		{
 		}
@@ -626,10 +614,10 @@ namespace UnityEngine
 			Console.Out.WriteLine("Application.Quit");
 		}
 
+		// Additive loads here take a fixed number of frames, so the priority changes nothing.
 		public static ThreadPriority backgroundLoadingPriority
 		{
-			get { return m_Priority; }
-			set { m_Priority = value; }
+			set { }
 		}
 	}
 

@@ -114,7 +114,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool found = false;
 			if (!destroyed && activeInHierarchy)
@@ -188,14 +188,9 @@ namespace UnityEngine
 			return gameObject.GetComponent<T>();
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName)
 		{
-			gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			gameObject.SendMessage(methodName, null, options);
+			gameObject.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		}
 	}
 

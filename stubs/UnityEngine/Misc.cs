@@ -84,7 +84,6 @@ namespace UnityEngine
 
 		public bool enabled
 		{
-			get { return m_Enabled; }
 			set { m_Enabled = value; }
 		}
 
@@ -125,7 +124,6 @@ namespace UnityEngine
 
 		public bool emit
 		{
-			get { return m_Emit; }
 			set { m_Emit = value; }
 		}
 	}
@@ -158,7 +156,6 @@ namespace UnityEngine
 
 		public float nearClipPlane
 		{
-			get { return m_NearClipPlane; }
 			set { m_NearClipPlane = value; }
 		}
 	}
@@ -286,32 +283,15 @@ namespace UnityEngine
 
 		public static string GetString(string key)
 		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
 			string v;
 			if (Values.TryGetValue(key, out v))
 				return v;
-			return defaultValue;
+			return "";
 		}
 
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value ?? "";
-			Save();
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
 			Save();
 		}
 	}

@@ -60,11 +60,6 @@ namespace UnityEngine
 			return this == (o as Object);
 		}
 
-		public override int GetHashCode()
-		{
-			return base.GetHashCode();
-		}
-
 		public override string ToString()
 		{
 			if (destroyed)

@@ -38,19 +38,10 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		float m_Radius = 0.5f;
-		[SerializeField]
-		Vector3 m_Center;
 
 		public float radius
 		{
-			get { return m_Radius; }
 			set { m_Radius = value; }
-		}
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
 		}
 
 		internal override Bounds WorldBounds()
@@ -58,7 +49,7 @@ namespace UnityEngine
 			Vector3 s = transform.lossyScale;
 			float scale = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 			float r = m_Radius * scale;
-			return new Bounds(transform.TransformPoint(m_Center), new Vector3(r, r, r) * 2f);
+			return new Bounds(transform.position, new Vector3(r, r, r) * 2f);
 		}
 	}
 
@@ -66,19 +57,10 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		Vector3 m_Size = new Vector3(1, 1, 1);
-		[SerializeField]
-		Vector3 m_Center;
 
 		public Vector3 size
 		{
-			get { return m_Size; }
 			set { m_Size = value; }
-		}
-
-		public Vector3 center
-		{
-			get { return m_Center; }
-			set { m_Center = value; }
 		}
 
 		internal override Bounds WorldBounds()
@@ -93,7 +75,7 @@ namespace UnityEngine
 				Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x),
 				Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
 				Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-			return new Bounds(transform.TransformPoint(m_Center), e * 2f);
+			return new Bounds(transform.position, e * 2f);
 		}
 	}
 
@@ -106,13 +88,11 @@ namespace UnityEngine
 
 		public bool useGravity
 		{
-			get { return m_UseGravity; }
 			set { m_UseGravity = value; }
 		}
 
 		public bool isKinematic
 		{
-			get { return m_IsKinematic; }
 			set { m_IsKinematic = value; }
 		}
 
