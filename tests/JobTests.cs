@@ -2,7 +2,6 @@
 // lines a player types (Program.Command) and what the player then sees on the objects and labels.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -113,19 +112,10 @@ public class JobTests : GameTest
 		Type("wait 0.2");
 	}
 
-	// The game started again on the same phone: a new engine, Messenger, state machine and audio over
-	// the same save file (the kept objects of the last run are gone, so their singletons are null).
+	// The game started again on the same phone, over the same save file.
 	static void NextRun()
 	{
-		const BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-		Engine.Reset();
-		Messenger.Cleanup();
-		typeof(TFSM).GetField("instance", statics).SetValue(null, null);
-		foreach(string name in new string[]{"categoryVolumes", "playing"})
-		{
-			object kept = typeof(AudioController).GetField(name, statics).GetValue(null);
-			kept.GetType().GetMethod("Clear").Invoke(kept, null);
-		}
+		NewRun();
 		PlayerPrefs.path = PlayerPrefs.path;
 		Load("MainMenu");
 	}

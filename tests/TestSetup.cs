@@ -20,6 +20,16 @@ public abstract class GameTest : IDisposable
 	{
 		prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 		PlayerPrefs.path = prefs;
+		NewRun();
+
+		console = Console.Out;
+		Console.SetOut(output);
+		Scenes.Register();
+	}
+
+	// The game as a new run of the program finds it: no objects, listeners, states or routines.
+	protected static void NewRun()
+	{
 		Engine.Reset();
 		Messenger.Cleanup();
 
@@ -41,10 +51,6 @@ public abstract class GameTest : IDisposable
 				field.SetValue(null, null);
 		}
 		UnityEngine.Random.seed = 1;
-
-		console = Console.Out;
-		Console.SetOut(output);
-		Scenes.Register();
 	}
 
 	public virtual void Dispose()
