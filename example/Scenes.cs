@@ -154,8 +154,8 @@ public static class Scenes
 		}
 		pilotSelect.labelPrice = Label("PilotPrice", pilots, "").gameObject;
 		pilotSelect.labelGold = Label("PilotGold", pilots, "").gameObject;
-		pilotSelect.buttonUnlock = Make("PilotUnlock", pilots);
-		pilotSelect.buttonSelect = Make("PilotChoose", pilots);
+		pilotSelect.buttonUnlock = Sender("PilotUnlock", pilots, pilots, "OnUnlock").gameObject;
+		pilotSelect.buttonSelect = Sender("PilotChoose", pilots, pilots, "OnSelect").gameObject;
 		pilotSelect.armoryPaper = Make("ArmoryPaper", pilots);
 
 		// Enemy panel: stars and a label per enemy.

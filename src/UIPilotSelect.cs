@@ -30,6 +30,17 @@ public class UIPilotSelect : MonoBehaviour {
 		SelectItem(2);
 	}
 	
+	public void OnUnlock() {
+		ArmoryStatus armory = savedGame.GetComponent<ArmoryStatus>();
+		armory.playerGold -= armory.itemPrice[9+selectedItem];
+		armory.pilotUnlocked[selectedItem] = true;
+		saveGameData.SaveArmoryStatus();
+		UpdateSelect();
+	}
+	public void OnSelect() {
+		GameObject.FindGameObjectWithTag("Score").GetComponent<CurrentScore>().selectedPilot = selectedItem;
+	}
+	
 	private void SelectItem(int num) {
 		selectedItem = num;
 		ShowStats(num);

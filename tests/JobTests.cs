@@ -173,17 +173,22 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void PilotPageOffersUnlockWhenAffordableAndSelectWhenUnlocked()
+	public void PilotPageUnlocksAnAffordablePilotAndTheChosenOneFlies()
 	{
+		Save(Options);
 		Save(Armory);
-		Save("playerGold=3000");
+		Save("playerGold=2500");
 		Load("MainMenu");
 		Type("click PilotSali");
-		object[] sali = {Text("PilotPrice"), Text("PilotGold"), Shown("PilotLocked2"), Shown("PilotUnlock"), Shown("PilotChoose")};
-		Type("click PilotKate");
+		object[] sali = {Text("PilotPrice"), Shown("PilotUnlock"), Shown("PilotChoose")};
+		Type("click PilotLiem", "click PilotUnlock");
+		object[] liem = {Text("PilotGold"), Shown("PilotLocked1"), Shown("PilotUnlock"), Shown("PilotChoose")};
+		Type("click PilotChoose", "load Game", "wait 0.1");
 
-		Assert.Equal(new object[]{"3000", "3000", true, true, false}, sali);
-		Assert.Equal(new bool[]{false, true}, new bool[]{Shown("PilotUnlock"), Shown("PilotChoose")});
+		Assert.Equal(new object[]{"3000", false, false}, sali);
+		Assert.Equal(new object[]{"500", false, false, true}, liem);
+		Assert.Equal("true,true,false,false,false", PlayerPrefs.GetString("pilotUnlocked.sav"));
+		Assert.Equal(new int[]{1, 0}, new int[]{Clones("PlayerRUS(Clone)"), Clones("PlayerUS(Clone)")});
 	}
 
 	[Fact]
