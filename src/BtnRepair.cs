@@ -29,11 +29,6 @@ public class BtnRepair : MonoBehaviour {
 		Messenger.AddListener("GameIntroDone", OnGameIntroDone);
 		Messenger.AddListener<GameObject>("PlayerDie", OnPlayerDie);
 	}	
-
-	void OnDisable(){
-		Messenger.RemoveListener("GameIntroDone", OnGameIntroDone);
-		Messenger.RemoveListener<GameObject>("PlayerDie", OnPlayerDie);
-	}
 	void OnGameIntroDone(){
 		GetComponent<Collider>().enabled = true;
 	}

@@ -78,7 +78,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
     {
         try 
         {
-            Messenger.RemoveListener<bool>("PauseButtonPress", OnPauseButtonPress);
+            Messenger.RemoveListener<bool>("PauseGame", OnPauseButtonPress);
             Messenger.RemoveListener("GameIntroDone", OnGameIntroDone);
             Messenger.RemoveListener<bool>("EndingGame", OnQuitGame);
             Messenger.RemoveListener<GameObject>("PlayerDie", OnPlayerDie);

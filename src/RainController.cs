@@ -66,8 +66,4 @@ public class RainController : MonoBehaviour {
 		cloudFrontColor = new Color(tmpColor.r, tmpColor.g, tmpColor.b);
 		
 	}
-
-	void OnDisable(){
-		Messenger.RemoveListener<int>("WaveChange", OnWaveChange);
-	}
 }

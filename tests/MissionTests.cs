@@ -13,11 +13,13 @@ public class MissionTests : GameTest
 		Messenger.AddListener<Mission>("MissionAccomplished", delegate(Mission m) { accomplished.Add(m.name); });
 	}
 
-	// The level's objects that the missions read; not started, as no frame runs here.
+	// The level's objects that the missions read; never enabled, as its OnDisable would empty the
+	// Messenger.
 	static LevelInfo Level(string pilot)
 	{
-		LevelInfo info = new GameObject("GameController").AddComponent<LevelInfo>();
-		info.enabled = false;
+		GameObject controller = new GameObject("GameController");
+		controller.SetActive(false);
+		LevelInfo info = controller.AddComponent<LevelInfo>();
 		info.scoreData = new GameObject("Score").AddComponent<CurrentScore>();
 		info.playerObject = new GameObject(pilot + "(Clone)");
 		info.missionsData = new GameObject("SavedGame").AddComponent<SavedMissions>();

@@ -117,6 +117,21 @@ public class RulesTests : GameTest
 		Assert.Equal(new object[]{false, true, 1}, new object[]{warnings.signs[3].activeSelf, warnings.signs[4].activeSelf, finished()});
 	}
 
+	[Fact]
+	public void LeavingTheGameDropsTheListenersOfItsStates()
+	{
+		StartGame();
+		BossHorton horton = ((GameObject)UnityEngine.Object.Instantiate(Prefabs.BossHorton)).GetComponent<BossHorton>();
+		RunGameTime(10f);
+		Type alive = horton.CurrentState.GetType();
+		Load("End");
+		Load("Game");
+		RunGameTime(1f);
+		Messenger.Broadcast<GameObject>("BossPartDie", new GameObject("BossKamikaze(Clone)"));
+
+		Assert.Equal(typeof(BossHorton.Alive), alive);
+	}
+
 	[Theory]
 	[InlineData(10, 2, "Rank promoted to Sergeant")]
 	[InlineData(10, 3, "5 more medals to rank up !")]
