@@ -152,6 +152,8 @@ public class BossHorton : Airplane, ITFSMClient
         void OnBossPartDie (GameObject bossObj)
         {
             BossHorton bh = bossObj.transform.parent.GetComponent<BossHorton> ();
+            if (bh == null)
+                return;
             bh.destroyedTurret++;
 
             if (bh.destroyedTurret == bh.numberOfTurret/2)

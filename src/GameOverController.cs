@@ -436,6 +436,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
             {
                 newRank = true;
                 controller.recordsData.playerRank = rank;
+                controller.saveController.SavePlayerRecords();
                 controller.lblRankTitle.text = "Rank promoted to";
                 controller.lblRank.text = controller.recordsData.rankName[rank - 1];
 

@@ -1,5 +1,5 @@
 /*
- * Each click steps a gallery index forward or back and stops at either end. It then hides every
+ * Each click steps from the entry shown forward or back and stops at either end. It then hides every
  * entry's picture, name and caption and shows only those of the selected entry.
  */
 using UnityEngine;
@@ -22,6 +22,7 @@ public class ItemController : MonoBehaviour {
 
 	void OnClick()
 	{
+		count = System.Array.FindIndex(items, item => item.photo.activeSelf);
 		if (next){
 			if (count<items.Length-1)
 				count++;

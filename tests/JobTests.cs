@@ -204,11 +204,11 @@ public class JobTests : GameTest
 	public void PagesSlideOutAndBackAndTheGalleryStopsAtItsEnd()
 	{
 		Load("MainMenu");
-		Type("click BtnArmory", "wait 1.2", "click BtnRecords", "wait 1.2", "click GalleryNext", "click GalleryNext", "click GalleryNext");
+		Type("click BtnArmory", "wait 1.2", "click BtnRecords", "wait 1.2", "click GalleryNext", "click GalleryNext", "click GalleryNext", "click GalleryPrev");
 
 		Assert.Equal(new Vector3[]{new Vector3(-20f, 0f, 0f), new Vector3(0f, 1f, 0f)},
 			new Vector3[]{Engine.Find("ArmoryPanel").transform.position, Engine.Find("RecordsPanel").transform.position});
-		Assert.Equal(new bool[]{false, true}, new bool[]{Shown("Item1Photo"), Shown("Item2Photo")});
+		Assert.Equal(new bool[]{true, false}, new bool[]{Shown("Item1Photo"), Shown("Item2Photo")});
 	}
 
 	[Fact]
@@ -373,6 +373,7 @@ public class JobTests : GameTest
 
 		Assert.Equal(new string[]{"0", "1", "$0", "0", "$0", "Rank promoted to", "Airman"}, new string[]{Text("EndKills"), Text("EndWave"),
 			Text("EndGold"), Text("EndMedals"), Text("EndTotalGold"), Text("EndRankTitle"), Text("EndRank")});
+		Assert.Equal("1", PlayerPrefs.GetString("playerRank.sav"));
 		Type("click MainMenuButton", "wait 0.1");
 		Assert.Equal("MainMenu", Engine.scene);
 	}

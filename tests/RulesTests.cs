@@ -132,6 +132,22 @@ public class RulesTests : GameTest
 		Assert.Equal(typeof(BossHorton.Alive), alive);
 	}
 
+	[Fact]
+	public void HortonFallsWithItsOwnTurretsAndNotAShips()
+	{
+		StartGame();
+		BossHorton horton = ((GameObject)UnityEngine.Object.Instantiate(Prefabs.BossHorton)).GetComponent<BossHorton>();
+		BossShip ship = ((GameObject)UnityEngine.Object.Instantiate(Prefabs.BigShip1, new Vector3(0f, -10f, 100f), Quaternion.identity)).GetComponent<BossShip>();
+		RunGameTime(10f);
+		Func<int> died = Count<GameObject>("BossDie");
+		ship.turrets[0].GetComponent<BossTurret>().UpdateHealth(-1000f);
+		int afterShip = died();
+		foreach(GameObject turret in horton.turrets)
+			turret.GetComponent<BossTurret>().UpdateHealth(-1000f);
+
+		Assert.Equal(new int[]{0, 1}, new int[]{afterShip, died()});
+	}
+
 	[Theory]
 	[InlineData(10, 2, "Rank promoted to Sergeant")]
 	[InlineData(10, 3, "5 more medals to rank up !")]
