@@ -90,8 +90,10 @@ public static class Program
 	}
 
 	// NGUI's touch: only a shown object, and one whose collider (if it has one) is on, is touched.
+	// As in a frame, the pending Start calls run before the touch is handled.
 	static void Touch(string name, string message, object value)
 	{
+		Engine.RunStarts();
 		GameObject target = Engine.Find(name);
 		if(target == null)
 		{

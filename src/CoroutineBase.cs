@@ -14,6 +14,7 @@ public class CoroutineBase
 	private bool paused;
 	private bool finished;
 	internal bool held;
+	internal bool started;
 
 	internal CoroutineBase(IEnumerator routine)
 	{
@@ -63,6 +64,7 @@ public class CoroutineBase
 
 	private void Step()
 	{
+		started = true;
 		try
 		{
 			if(!routine.MoveNext())

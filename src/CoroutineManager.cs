@@ -1,9 +1,12 @@
 /*
  * Runs the game's routines (IEnumerable methods) apart from MonoBehaviour.StartCoroutine: every
  * frame each routine runs to its next yield, on game time. It runs itself: on first use it makes
- * a hidden runner object that is kept across scenes and steps the routines in its Update, a new
- * routine from the next frame on. A routine can be paused or destroyed through its handle; the
- * pause menu holds all the routines running at that moment until it resumes them.
+ * a hidden runner object that is kept across scenes and steps the routines in its Update. A new
+ * routine takes its first step there or, if started later in the frame, in the runner's
+ * LateUpdate: so one stopped at the end of that frame (an OnDisable) stays stopped, and its starter
+ * has its handle first (LevelInfo's first state hands executingFSM on). A routine can be paused or
+ * destroyed through its handle; the pause menu holds all the routines running at that moment until
+ * it resumes them.
  */
 using UnityEngine;
 using System.Collections;
@@ -26,6 +29,11 @@ public class CoroutineManager
 		void Update()
 		{
 			CoroutineManager.UpdateAll();
+		}
+
+		void LateUpdate()
+		{
+			CoroutineManager.StepNew();
 		}
 	}
 
@@ -79,7 +87,7 @@ public class CoroutineManager
 
 	private static void UpdateAll()
 	{
-		// Routines started during this frame's steps wait for the next frame.
+		// Routines started during these steps take their first step in LateUpdate.
 		CoroutineBase[] current = routines.ToArray();
 		for(int i = 0; i < current.Length; i++)
 		{
@@ -87,6 +95,15 @@ public class CoroutineManager
 		}
 
 		routines.RemoveAll(IsFinished);
+	}
+
+	private static void StepNew()
+	{
+		for(int i = 0; i < routines.Count; i++)
+		{
+			if(!routines[i].started)
+				routines[i].Update(0f);
+		}
 	}
 
 	private static bool IsFinished(CoroutineBase coroutine)

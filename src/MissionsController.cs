@@ -1,10 +1,11 @@
 /*
  * Runs the three current missions of SavedMissions during a game (on the GameController object).
- * InitializeMissions, called by LevelInfo for a new game, keeps the current missions that are not
- * completed, fills the free places with missions not completed, and enables them at the level
- * reached (missionsProgress). An accomplished mission gives its medals, 100 gold a medal and one
- * completed mission to the score, goes up a level (completed after its last level) and hands its
- * place to the next mission in the list. When the game ends the current missions are disabled.
+ * InitializeMissions, called by LevelInfo for a new game (and by Start for a continued one), keeps
+ * the current missions that are not completed, fills the free places with missions not completed,
+ * and enables them at the level reached (missionsProgress). An accomplished mission gives its
+ * medals, 100 gold a medal and one completed mission to the score, goes up a level (completed
+ * after its last level) and hands its place to the next mission in the list. When the game ends
+ * the current missions are disabled.
  */
 using UnityEngine;
 
@@ -46,6 +47,16 @@ public class MissionsController : MonoBehaviour
 		{
 			Messenger.AddListener<Mission>("MissionAccomplished", OnMissionAccomplished);
 			listening = true;
+		}
+	}
+
+	// A continued game keeps its score and LevelInfo (started first) skips InitializeMissions, but
+	// the current missions were disabled when the last game ended: they run again from here.
+	void Start()
+	{
+		if(GameOverController.GameContinue)
+		{
+			InitializeMissions();
 		}
 	}
 

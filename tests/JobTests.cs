@@ -385,8 +385,12 @@ public class JobTests : GameTest
 		plane.UpdateHealth(-plane.health);
 		Type("wait 3.5", "click RewardAccept", "wait 0.3", "fire down", "wait 0.1", "fire up", "wait 4");
 
+		// Ten kills accomplish the first current mission (Destroyer).
+		for(int i = 0; i < 10; i++)
+			Messenger.Broadcast<GameObject>("EnemyDie", new GameObject("EnemyPlane1(Clone)"));
+
 		Assert.Equal(1, Printed("Ads: rewarded video \"Game Over\" played to its end"));
-		Assert.Equal("2", Text("WaveText"));
+		Assert.Equal(new string[]{"2", "1"}, new string[]{Text("WaveText"), Text("MedalsText")});
 	}
 
 	// ---------------------------------------------------------------- Throughout

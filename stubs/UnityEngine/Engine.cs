@@ -6,6 +6,8 @@
 //   Engine.Prefab(string name, Action<GameObject> build) -> GameObject
 //                                                      an asset for Resources.Load (built once, never ticked)
 //   Engine.Step()                                      one frame of 0.02 s (times Time.timeScale)
+//   Engine.RunStarts()                                 the pending Start calls, as a frame runs them before
+//                                                      its input is handled
 //   Engine.Run(float seconds)                          Round(seconds / 0.02) frames
 //   Engine.Find(string name) -> GameObject             a live scene object by name (active or not)
 //   Engine.Objects -> IEnumerable<GameObject>          the live scene objects
@@ -20,9 +22,9 @@
 //
 // A frame: pending Start calls; the fixed steps (FixedUpdate, then triggers; one per 0.02 s of scaled
 // time, so one a frame at timeScale 1 and none while the game is paused with timeScale ~0); Update;
-// coroutines; end of frame: destroys that are due, a pending LoadLevel, additive loads (progress 0.18
-// a frame up to 0.9, then at the sixth frame's end the scene is built, isDone, progress 1); then the
-// one-frame input is cleared. Within a phase, behaviours are called in creation order.
+// coroutines; LateUpdate; end of frame: destroys that are due, a pending LoadLevel, additive loads
+// (progress 0.18 a frame up to 0.9, then at the sixth frame's end the scene is built, isDone,
+// progress 1); then the one-frame input is cleared. Within a phase, behaviours are called in creation order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -147,6 +149,7 @@ namespace UnityEngine
 			}
 			Call("Update");
 			StepCoroutines();
+			Call("LateUpdate");
 			EndOfFrame();
 			Input.keysDown.Clear();
 		}
@@ -283,7 +286,7 @@ namespace UnityEngine
 				Deactivate(mb);
 		}
 
-		static void RunStarts()
+		public static void RunStarts()
 		{
 			while (startQueue.Count > 0)
 			{
