@@ -593,7 +593,7 @@ public class BossArado : Enemy, ITFSMClient
 
     void ShootRocket(Transform cannon, float rangeX, float rangeY, Vector3 originPos)
     {
-        cannon.transform.LookAt(new Vector3(Random.Range(-rangeX, rangeX), Random.Range(-rangeY, rangeY), originPos.z));
+        cannon.transform.LookAt(new Vector3(originPos.x + Random.Range(-rangeX, rangeX), originPos.y + Random.Range(-rangeY, rangeY), originPos.z));
         GameObject temp = Instantiate(rocket, cannon.position + cannon.forward * 0.5f,
                      Quaternion.Euler(cannon.eulerAngles.x, cannon.eulerAngles.y, 0)) as GameObject;
        

@@ -135,7 +135,7 @@ public class BossShip : Airplane, ITFSMClient
 		{
 			BossShip bs = obj as BossShip;
 
-			for(int i=0;i< bs.numberOfTurret;i++)
+			for(int i=0;i< bs.numberOfTurret && i < bs.turretPositions.Length;i++)
 			{
 				Transform pos = bs.turretPositions[i];
                 GameObject turr = Instantiate(bs.turret, pos.position, pos.rotation) as GameObject;

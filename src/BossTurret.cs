@@ -222,7 +222,7 @@ public class BossTurret : Enemy, ITFSMClient
         {
             return;
         }
-        cannon.transform.LookAt(new Vector3(Random.Range(-rangeX, rangeX), Random.Range(-rangeY, rangeY), originPos.z));
+        cannon.transform.LookAt(new Vector3(originPos.x + Random.Range(-rangeX, rangeX), originPos.y + Random.Range(-rangeY, rangeY), originPos.z));
         GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(cannon.eulerAngles.x, cannon.eulerAngles.y, 0)) as GameObject;
         Bullet bulletScript = bulletGameObject.GetComponentInChildren<Bullet>();
         bulletScript.damage = damage;

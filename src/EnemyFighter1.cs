@@ -80,7 +80,7 @@ public class EnemyFighter1 : RegularEnemy, ITFSMClient
 
         while (fireTimerIsRunning)
         {
-            if (playerData.IsAlive())
+            if (playerData && playerData.IsAlive())
             {
                 float distance = Vector3.Distance(myTransform.position, playerTransform.position);
 
@@ -252,7 +252,7 @@ public class EnemyFighter1 : RegularEnemy, ITFSMClient
 
             if (me.transform.position.x < playerOriginX)
             {
-                iTween.MoveTo(me.gameObject, iTween.Hash("x", playerOriginX - playerMovementLimit + 2, "y", playerHeightLimit + 1, "z", playerOriginZ - 7, "time", 2));
+                iTween.MoveTo(me.gameObject, iTween.Hash("x", playerOriginX - playerMovementLimit - 2, "y", playerHeightLimit + 1, "z", playerOriginZ - 7, "time", 2));
                 iTween.RotateBy(me.gameObject, iTween.Hash("z", -0.25, "time", 2, "oncomplete", "DestroyThis"));
             }
             else

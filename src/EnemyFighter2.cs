@@ -81,8 +81,9 @@ public class EnemyFighter2 : RegularEnemy, ITFSMClient
 
             AudioController.Play("Fly Intro");
             var originZ = fighter.levelData.playerObject ? fighter.levelData.playerData.originPos.z : 0;
+            var heightLimit = fighter.levelData.playerObject ? fighter.levelData.playerData.heightLimit : 4;
             iTween.MoveTo(fighter.gameObject,
-                iTween.Hash("y", -fighter.levelData.playerData.heightLimit - 1, "z", originZ - 5, "time", 2,
+                iTween.Hash("y", -heightLimit - 1, "z", originZ - 5, "time", 2,
                     "easeType", iTween.EaseType.linear, "oncomplete", "DestroyThis"));
             fighter.SendMessage("EnemyExit");
         }
@@ -200,7 +201,7 @@ public class EnemyFighter2 : RegularEnemy, ITFSMClient
         int shotsCount = 0;
         while (fireTimerIsRunning)
         {
-            if (playerData.IsAlive())
+            if (playerData && playerData.IsAlive())
             {
                 float distance = Vector3.Distance(myTransform.position, playerTransform.position);
 

@@ -199,7 +199,7 @@ public class EnemyFighter3 : RegularEnemy, ITFSMClient
         int shotsCount = 0;
         while (fireTimerIsRunning)
         {
-            if (playerData.IsAlive())
+            if (playerData && playerData.IsAlive())
             {
                 float distance = Vector3.Distance(myTransform.position, playerTransform.position);
 
@@ -274,11 +274,14 @@ public class EnemyFighter3 : RegularEnemy, ITFSMClient
             cannon.transform.eulerAngles = new Vector3(0, cannon.transform.eulerAngles.y + 5, 0);
         }
 
-        if (cannon.transform.eulerAngles.y >= maxRotation)
+        // Read back within 0-360, the yaw is taken as the angle nearest the middle of the sweep.
+        float middle = (minRotation + maxRotation) / 2;
+        float yaw = middle + Mathf.DeltaAngle(middle, cannon.transform.eulerAngles.y);
+        if (yaw >= maxRotation)
         {
             direction = 1;
         }
-        else if (cannon.transform.eulerAngles.y <= minRotation)
+        else if (yaw <= minRotation)
         {
             direction = 2;
         }

@@ -45,7 +45,7 @@ public class EnemyMissile : Bullet
         }
         else if (other.tag == "PlayerBullet")
         {
-            health -= damage;
+            health -= other.GetComponent<Bullet>().damage;
             if (health <= 0)
             {
                 Messenger.Broadcast("MissileShotDown");

@@ -25,6 +25,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
     public UILabel lblKills;
     public UILabel lblWave;
     public static bool GameContinue = false;
+    private static float secondsCounted = 0;
     private TFSMState currentState;
     private TFSMState previousState;
     public UILabel lblRankTitle;
@@ -78,7 +79,8 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         recordsData.totalWave += scoreData.wave;
         recordsData.numGamePlayed += 1;
         recordsData.waveRatio = (float)recordsData.totalWave / recordsData.numGamePlayed;
-        recordsData.secondsPlayed += Time.realtimeSinceStartup;
+        recordsData.secondsPlayed += Time.realtimeSinceStartup - secondsCounted;
+        secondsCounted = Time.realtimeSinceStartup;
 
 		saveController.UnequipAllPurchase();
 		saveController.SaveArmoryStatus();

@@ -96,9 +96,9 @@ public class IslandSpawn : MonoBehaviour
         float xPos = Random.Range(-40f, 40f);
         float zRot = Random.Range(0f, 360f);
         
-        Quaternion quat = island.transform.rotation;
+        Vector3 euler = island.transform.eulerAngles;
 
-		return Instantiate(island, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(quat.x, zRot, quat.z)) as GameObject;
+		return Instantiate(island, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnBig(GameObject bigIsland)
@@ -106,18 +106,18 @@ public class IslandSpawn : MonoBehaviour
         float xPos = Random.Range(-60f, 60f);
         float zRot = Random.Range(0f, 360f);
 
-        Quaternion quat = bigIsland.transform.rotation;
+        Vector3 euler = bigIsland.transform.eulerAngles;
 
-        return Instantiate(bigIsland, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(quat.x, zRot, quat.z)) as GameObject;
+        return Instantiate(bigIsland, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnLandmass(GameObject landmass)
     {
         float zRot = Random.Range(0f, 360f);
 
-        Quaternion quat = landmass.transform.rotation;
+        Vector3 euler = landmass.transform.eulerAngles;
 
-        return Instantiate(landmass, new Vector3(-15, -16.5f, 180), Quaternion.Euler(quat.x, zRot, quat.z)) as GameObject;
+        return Instantiate(landmass, new Vector3(-15, -16.5f, 180), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnShip(GameObject ship)

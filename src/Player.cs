@@ -354,6 +354,7 @@ public class Player : Airplane, ITFSMClient
 					ammoType = laser;
 				
 				Messenger.Broadcast("PlayerDoubleDamageStop");
+				yield break;
 			}
 			yield return new CoroutineManager.WaitForSeconds(0.5f);
 		}
@@ -478,6 +479,7 @@ public class Player : Airplane, ITFSMClient
 				homingMissile = false;
 	
 				Messenger.Broadcast("PlayerHomingMissileStop");
+				yield break;
 			}
 			yield return new CoroutineManager.WaitForSeconds(0.5f);
 		}
@@ -498,6 +500,7 @@ public class Player : Airplane, ITFSMClient
 				forceField.SetActive(false);
 				
 				Messenger.Broadcast("PlayerInvincibilityStop");				
+				yield break;
 			}
 			yield return new CoroutineManager.WaitForSeconds(0.5f);
 		}
@@ -569,7 +572,7 @@ public class Player : Airplane, ITFSMClient
 	public IEnumerable RegenerateHealthOnce(float introLength)
 	{
 		bool isRegenerating = true;
-		while(isRegenerating)
+		while(isRegenerating && IsAlive())
 		{
 			if(health >= originHealth)
 			{
@@ -631,6 +634,7 @@ public class Player : Airplane, ITFSMClient
 				cannon7.SetActive(false);
 				
 				Messenger.Broadcast("PlayerSpreadAttackStop");
+				yield break;
 			}
 			yield return new CoroutineManager.WaitForSeconds(0.5f);
 		}

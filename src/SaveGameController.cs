@@ -97,9 +97,19 @@ public class SaveGameController : MonoBehaviour {
 
 					armoryStatus.playerGold = ES2.Load<int>("playerGold.sav");
 
+					tmpSize = armoryStatus.pilotUnlocked.Length;
 					armoryStatus.pilotUnlocked = ES2.LoadArray<bool> ("pilotUnlocked.sav");
 
+					//Player old save data
+					if(armoryStatus.pilotUnlocked.Length < tmpSize){
+						System.Array.Resize(ref armoryStatus.pilotUnlocked, tmpSize);
+					}
+
 				}catch(ES2Exception e){
+					UnequipAllPurchase();
+
+					armoryStatus.playerGold = 0;
+
 					Debug.LogWarning("Error loading armory status, resetting to default values.\n" + e.Message);
 				}
 
@@ -141,7 +151,7 @@ public class SaveGameController : MonoBehaviour {
 					savedOptions.firstTimer = ES2.Load<bool>("firstTimer.sav");
 
 				}catch(ES2Exception e){
-					throw new ES2InvalidFilepathException(e.Message);
+					Debug.LogWarning("Error loading game options. Resetting to default values...\n" + e.Message);
 				}
 
 			}else{
@@ -242,7 +252,7 @@ public class SaveGameController : MonoBehaviour {
 					playerRecords.totalMissionsCompleted = ES2.Load<int>("totalMissionsCompleted.sav");
 
 				}catch(ES2Exception e){
-					throw new ES2InvalidFilepathException(e.Message);
+					Debug.LogWarning("Error loading player records. Resetting to default data...\n" + e.Message);
 				}
 
 			}else{

@@ -55,6 +55,9 @@ public class TFSM {
 		if(stateName == string.Empty)
 			return null;
 			
+		if(!states.ContainsKey(client.GetType().ToString()))
+			return null;
+		
 		StatesDictionary statesDictionary = states[client.GetType().ToString()] as StatesDictionary;
 		
 		if(statesDictionary == null)
@@ -76,6 +79,9 @@ public class TFSM {
 			return null;
 		
 		string stateName = stateType.ToString();
+		
+		if(!states.ContainsKey(clientType.ToString()))
+			return null;
 		
 		StatesDictionary statesDictionary = states[clientType.ToString()] as StatesDictionary;
 		

@@ -82,7 +82,7 @@ public class TurretBlaster : Mission
 
 	protected virtual void OnBossPartDie(GameObject bossPartObj)
 	{
-		if (bossPartObj.name.Contains("TURRET"))
+		if (bossData && bossPartObj.name.Contains("TURRET"))
 		{
 			if (this.killCount == 0 || Time.time - this.startTime > maxTime)
 			{

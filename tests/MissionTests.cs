@@ -109,6 +109,21 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void TurretBlasterCountsTurretsOnlyOnceAHortonIsThere()
+	{
+		TurretBlaster mission = new TurretBlaster();
+		mission.Enable();
+
+		// A ship's turret before any Horton, then the one turret of a Horton.
+		Messenger.Broadcast<GameObject>("BossPartDie", new GameObject("SHIPTURRET"));
+		BossHorton horton = new GameObject("BossHorton(Clone)").AddComponent<BossHorton>();
+		horton.numberOfTurret = 1;
+		Messenger.Broadcast<GameObject>("BossSpawn", horton.gameObject);
+		Messenger.Broadcast<GameObject>("BossPartDie", new GameObject("TURRET1"));
+		Assert.Single(accomplished);
+	}
+
+	[Fact]
 	public void ControllerKeepsCurrentMissionsAndSkipsCompletedOnes()
 	{
 		LevelInfo info = Level("PlayerUS");

@@ -1,5 +1,5 @@
 // The rules under the game's flow: the state machine, the waves past the defined ones, the
-// score's events, the banners' queue and the tally's rank text.
+// score's events, the banners' queue, the Horton's and the tail gun's rules and the tally's rank text.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -146,6 +146,29 @@ public class RulesTests : GameTest
 			turret.GetComponent<BossTurret>().UpdateHealth(-1000f);
 
 		Assert.Equal(new int[]{0, 1}, new int[]{afterShip, died()});
+	}
+
+	[Fact]
+	public void TailGunSweepsAcrossYawZeroWithinItsLimits()
+	{
+		StartGame();
+		RunGameTime(3.5f);
+		EnemyFighter3 fighter = ((GameObject)UnityEngine.Object.Instantiate(Prefabs.EnemyPlane3, new Vector3(0f, -5f, -4f), Quaternion.identity)).GetComponent<EnemyFighter3>();
+		fighter.cannon.transform.eulerAngles = Vector3.zero;
+		fighter.shootCooldown = 0.1f;
+		fighter.shotsPerAttack = 100;
+		float left = 0f, right = 0f;
+		for(int frame = 0; frame < 300; frame++)
+		{
+			Engine.Step();
+			float yaw = fighter.cannon.transform.eulerAngles.y;
+			yaw = (yaw > 180f) ? yaw - 360f : yaw;
+			left = Math.Min(left, yaw);
+			right = Math.Max(right, yaw);
+		}
+
+		// A sweep of 25 degrees each way, which may run on by one 5 degree step.
+		Assert.Equal(new float[]{-27.5f, 27.5f}, new float[]{left, right}, new FloatNear(2.6f));
 	}
 
 	[Theory]

@@ -19,7 +19,7 @@ public class SaveTests : GameTest
 		ES2.Save<int[]>(consumables, "consumablesAmount.sav");
 		ES2.Save<int>(0, "consumablesEquipped.sav");
 		ES2.Save<int>(gold, "playerGold.sav");
-		ES2.Save<bool[]>(new bool[]{true, true, false, false, false}, "pilotUnlocked.sav");
+		ES2.Save<bool[]>(new bool[]{true, true}, "pilotUnlocked.sav");
 	}
 
 	string[] Lines(string prefix)
@@ -47,10 +47,24 @@ public class SaveTests : GameTest
 
 		ArmoryStatus armory = saved.GetComponent<ArmoryStatus>();
 		SavedMissions missions = saved.GetComponent<SavedMissions>();
-		Assert.Equal(new int[]{7, 7, 3, 45, 45}, new int[]{armory.itemBought.Length, armory.itemEquipped.Length,
-			armory.consumablesAmount.Length, missions.missionsProgress.Length, missions.completedMissions.Length});
-		Assert.Equal(new object[]{true, 2, 700, 1, true}, new object[]{armory.itemBought[4], armory.consumablesAmount[0],
-			armory.playerGold, missions.missionsProgress[1], missions.completedMissions[0]});
+		Assert.Equal(new int[]{7, 7, 3, 5, 45, 45}, new int[]{armory.itemBought.Length, armory.itemEquipped.Length,
+			armory.consumablesAmount.Length, armory.pilotUnlocked.Length, missions.missionsProgress.Length, missions.completedMissions.Length});
+		Assert.Equal(new object[]{true, 2, 700, true, 1, true}, new object[]{armory.itemBought[4], armory.consumablesAmount[0],
+			armory.playerGold, armory.pilotUnlocked[1], missions.missionsProgress[1], missions.completedMissions[0]});
+	}
+
+	[Fact]
+	public void BrokenOptionsAndRecordsLeaveTheArmoryToLoad()
+	{
+		foreach(string key in new string[]{"optionMusic", "optionSound", "optionVibrate", "calibration", "invertControl",
+			"skipTutorial", "firstTimer", "playerRank", "totalGold", "totalMedals", "highestWave", "numGamePlayed",
+			"waveRatio", "secondsPlayed", "totalWave", "totalKills", "totalMissionsCompleted"})
+			PlayerPrefs.SetString(key + ".sav", "broken");
+		SaveArmory(new bool[7], new int[3], 700);
+		GameObject saved = LoadMenu();
+
+		Assert.Equal(700, saved.GetComponent<ArmoryStatus>().playerGold);
+		Assert.Equal(2, Lines("Warning: Error loading game options").Length + Lines("Warning: Error loading player records").Length);
 	}
 
 	[Fact]

@@ -43,6 +43,7 @@ public abstract class GameTest : IDisposable
 		Clear(typeof(UIToggle), "toggles");
 		UIToggle.current = null;
 		GameOverController.GameContinue = false;
+		SetStatic(typeof(GameOverController), "secondsCounted", 0f);
 		LevelInfo.BossMessage.curBossId = -1;
 		// The ad agent's events: subscribers of an earlier test's scene must not hear this one.
 		foreach(FieldInfo field in typeof(ChartboostAdAgent).GetFields(Statics))

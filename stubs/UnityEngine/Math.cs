@@ -383,14 +383,19 @@ namespace UnityEngine
 			return Clamp01((value - from) / (to - from));
 		}
 
-		public static float LerpAngle(float a, float b, float t)
+		public static float DeltaAngle(float current, float target)
 		{
-			float delta = (b - a) % 360f;
+			float delta = (target - current) % 360f;
 			if (delta < 0f)
 				delta += 360f;
 			if (delta > 180f)
 				delta -= 360f;
-			return a + delta * Clamp01(t);
+			return delta;
+		}
+
+		public static float LerpAngle(float a, float b, float t)
+		{
+			return a + DeltaAngle(a, b) * Clamp01(t);
 		}
 	}
 
