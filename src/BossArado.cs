@@ -80,7 +80,7 @@ public class BossArado : Enemy, ITFSMClient
 
             arado.GetComponent<Rigidbody>().useGravity = true;
 
-            //Smooth motion to the Bottom of the Mine
+            //Smooth dive down
             iTween.RotateTo(arado.gameObject, iTween.Hash("x", 45f, "z", Random.Range(-30f, 30f), "time", 3f, "easetype", iTween.EaseType.easeInSine));
             iTween.MoveTo(arado.gameObject, iTween.Hash("z", arado.transform.position.z + arado.transform.forward.z * 20f,
                                                         "y", arado.transform.position.y - arado.transform.up.y * 40f, "time", 6f, "easetype", iTween.EaseType.easeInSine,
@@ -389,17 +389,17 @@ public class BossArado : Enemy, ITFSMClient
     {
         if (other.gameObject.tag == "Water" && !hitTerrain)
         {
-            Transform a = transform.FindChild("Smoke(Clone)");
-            if (a)
-                a.GetComponent<ParticleEmitter>().emit = false;
+            Transform smokeTransform = transform.FindChild("Smoke(Clone)");
+            if (smokeTransform)
+                smokeTransform.GetComponent<ParticleEmitter>().emit = false;
             GameObject boom = Instantiate(splash, transform.position, Quaternion.identity) as GameObject;
             Destroy(boom, 2.0f);
         }
 		else if (other.gameObject.tag == "Terrain")
 		{
-			Transform a = transform.FindChild("Smoke(Clone)");
-			if (a)
-				a.GetComponent<ParticleEmitter>().emit = false;
+			Transform smokeTransform = transform.FindChild("Smoke(Clone)");
+			if (smokeTransform)
+				smokeTransform.GetComponent<ParticleEmitter>().emit = false;
 			hitTerrain = true;
             GameObject boom = Instantiate(explosion, transform.position, Quaternion.identity) as GameObject;
             GameObject boom2 = Instantiate(explosion, transform.position + transform.right * 4, Quaternion.identity) as GameObject;

@@ -149,9 +149,9 @@ public class BossHorton : Airplane, ITFSMClient
         }
 
         //inform appropriately after a turret is destroied
-        void OnBossPartDie (GameObject bossObj)
+        void OnBossPartDie (GameObject bossPartObj)
         {
-            BossHorton bh = bossObj.transform.parent.GetComponent<BossHorton> ();
+            BossHorton bh = bossPartObj.transform.parent.GetComponent<BossHorton> ();
             if (bh == null)
                 return;
             bh.destroyedTurret++;
@@ -176,8 +176,8 @@ public class BossHorton : Airplane, ITFSMClient
             BossHorton bh = obj as BossHorton;
             bh.lastExplosion = Time.time - bh.explosionInterval;
 
-            GameObject d = Instantiate(bh.debris, bh.transform.position + bh.transform.right * 5, Quaternion.Euler(new Vector3(270,180,0))) as GameObject;
-            Destroy(d,4.0f); //destroy debris after 4 seconds
+            GameObject debrisObject = Instantiate(bh.debris, bh.transform.position + bh.transform.right * 5, Quaternion.Euler(new Vector3(270,180,0))) as GameObject;
+            Destroy(debrisObject,4.0f); //destroy debris after 4 seconds
 
             Camera.main.GetComponent<CameraShake>().Shake(2,6);
 

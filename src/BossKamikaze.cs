@@ -71,18 +71,18 @@ public class BossKamikaze : Enemy, ITFSMClient
         }
         else if(other.gameObject.tag == "Water" && !hitTerrain)
         {   
-            GameObject e = Instantiate(splash, this.transform.position, Quaternion.identity) as GameObject;
-            Destroy(e,2);
+            GameObject splashInstance = Instantiate(splash, this.transform.position, Quaternion.identity) as GameObject;
+            Destroy(splashInstance,2);
         }
         else if(other.gameObject.tag == "Terrain")
         {   
             hitTerrain = true;
-            GameObject e= Instantiate(explosion,this.transform.position,Quaternion.identity) as GameObject;
-            GameObject e2= Instantiate(explosion,this.transform.position - new Vector3(0.1f,0.1f,0),Quaternion.identity) as GameObject;
-            GameObject e3= Instantiate(explosion,this.transform.position + new Vector3(0.1f,0.1f,0),Quaternion.identity) as GameObject;
-            Destroy(e,2);
-            Destroy(e2,1.5f);
-            Destroy(e3,1.8f);
+            GameObject explosionInstance= Instantiate(explosion,this.transform.position,Quaternion.identity) as GameObject;
+            GameObject explosionInstance2= Instantiate(explosion,this.transform.position - new Vector3(0.1f,0.1f,0),Quaternion.identity) as GameObject;
+            GameObject explosionInstance3= Instantiate(explosion,this.transform.position + new Vector3(0.1f,0.1f,0),Quaternion.identity) as GameObject;
+            Destroy(explosionInstance,2);
+            Destroy(explosionInstance2,1.5f);
+            Destroy(explosionInstance3,1.8f);
         }
     } 
 
@@ -109,34 +109,34 @@ public class BossKamikaze : Enemy, ITFSMClient
     {
         public override void PrepareToExecute (ITFSMClient obj)
         {
-            BossKamikaze e = obj as BossKamikaze;
-            e.rotateDelay = UnityEngine.Random.Range(-1f,1f);
-            e.frequency = UnityEngine.Random.Range(5f,50f);
+            BossKamikaze kamikaze = obj as BossKamikaze;
+            kamikaze.rotateDelay = UnityEngine.Random.Range(-1f,1f);
+            kamikaze.frequency = UnityEngine.Random.Range(5f,50f);
 
-            GameObject s = Instantiate(e.smoke,new Vector3(e.transform.position.x + UnityEngine.Random.Range(-1.4f,1.4f),e.transform.position.y,e.transform.position.z)
-                    ,e.transform.rotation) as GameObject;
-            s.transform.parent = e.transform;
+            GameObject smoke = Instantiate(kamikaze.smoke,new Vector3(kamikaze.transform.position.x + UnityEngine.Random.Range(-1.4f,1.4f),kamikaze.transform.position.y,kamikaze.transform.position.z)
+                    ,kamikaze.transform.rotation) as GameObject;
+            smoke.transform.parent = kamikaze.transform;
 
             float playerCenterZ;
 
             //get the player's original pos
-            if(e.levelData.playerObject)
-                playerCenterZ = e.levelData.playerData.originPos.z;
+            if(kamikaze.levelData.playerObject)
+                playerCenterZ = kamikaze.levelData.playerData.originPos.z;
             else
                 playerCenterZ = 0;
 
            //After the itween animation is done, remove this enemy
-            iTween.MoveTo(e.gameObject,iTween.Hash("z",playerCenterZ - 10,"speed",e.speed,"easetype",iTween.EaseType.linear,"oncomplete","DestroyThis"));
+            iTween.MoveTo(kamikaze.gameObject,iTween.Hash("z",playerCenterZ - 10,"speed",kamikaze.speed,"easetype",iTween.EaseType.linear,"oncomplete","DestroyThis"));
 
             //play plane sound
-            AudioController.Play("Fly Intro Loud",e.transform);
+            AudioController.Play("Fly Intro Loud",kamikaze.transform);
         }
 
         public override Type ExecuteStateLogic (ITFSMClient obj)
         {
-            BossKamikaze e = obj as BossKamikaze;
+            BossKamikaze kamikaze = obj as BossKamikaze;
 
-            e.myTransform.eulerAngles = new Vector3 (0,180, Mathf.Sin((Time.time + e.rotateDelay) * 6) * e.frequency);
+            kamikaze.myTransform.eulerAngles = new Vector3 (0,180, Mathf.Sin((Time.time + kamikaze.rotateDelay) * 6) * kamikaze.frequency);
             return null;
         }
 
@@ -151,22 +151,22 @@ public class BossKamikaze : Enemy, ITFSMClient
     {
         public override void PrepareToExecute (ITFSMClient obj)
         {
-            BossKamikaze e = obj as BossKamikaze;
-            GameObject d = Instantiate(e.debris, e.transform.position + e.transform.right * 0.5f, e.debris.transform.rotation) as GameObject;
+            BossKamikaze kamikaze = obj as BossKamikaze;
+            GameObject debrisObject = Instantiate(kamikaze.debris, kamikaze.transform.position + kamikaze.transform.right * 0.5f, kamikaze.debris.transform.rotation) as GameObject;
             AudioController.Play("explosion");
-            Destroy(d,3f); //destroy debris after 3 seconds
+            Destroy(debrisObject,3f); //destroy debris after 3 seconds
 
-            Instantiate(e.explosion, e.transform.position, e.transform.rotation);
+            Instantiate(kamikaze.explosion, kamikaze.transform.position, kamikaze.transform.rotation);
 
             Camera.main.GetComponent<CameraShake>().Shake(0.5f,1);
 
-            e.transform.eulerAngles = new Vector3(20,e.transform.eulerAngles.y,e.transform.eulerAngles.z);
-            e.GetComponent<Rigidbody>().useGravity = true;
+            kamikaze.transform.eulerAngles = new Vector3(20,kamikaze.transform.eulerAngles.y,kamikaze.transform.eulerAngles.z);
+            kamikaze.GetComponent<Rigidbody>().useGravity = true;
 
-            iTween.RotateBy(e.gameObject,iTween.Hash("z",2,"time",4,"oncomplete","DestroyThis"));
-            e.GetComponent<Rigidbody>().isKinematic = false;
+            iTween.RotateBy(kamikaze.gameObject,iTween.Hash("z",2,"time",4,"oncomplete","DestroyThis"));
+            kamikaze.GetComponent<Rigidbody>().isKinematic = false;
 
-            e.rewards.SpawnReward(e.gameObject,e.levelData);
+            kamikaze.rewards.SpawnReward(kamikaze.gameObject,kamikaze.levelData);
 
         }
 

@@ -253,8 +253,8 @@ public class BossTurret : Enemy, ITFSMClient
 
             me.rigidbody.useGravity = true;
             me.rigidbody.AddForceAtPosition(new Vector3(0, 500, -500), new Vector3(me.transform.position.x + Random.value - 0.5f, me.transform.position.y, me.transform.position.z + Random.value - 0.5f), ForceMode.Impulse);
-            GameObject smok = (GameObject)Instantiate(me.smoke, me.transform.position, Quaternion.identity);
-            smok.transform.parent = me.transform.parent.gameObject.transform;
+            GameObject smoke = (GameObject)Instantiate(me.smoke, me.transform.position, Quaternion.identity);
+            smoke.transform.parent = me.transform.parent.gameObject.transform;
             Instantiate(me.explosion, me.transform.position, me.explosion.transform.rotation);
             AudioController.Play("explosion");
             Camera.main.GetComponent<CameraShake>().Shake(1, 1);
@@ -293,12 +293,12 @@ public class BossTurret : Enemy, ITFSMClient
 
         public override void ExecutionDone(ITFSMClient obj)
         {
-            BossTurret arg = (BossTurret)obj;
-            if (arg.indicator != null)
+            BossTurret me = (BossTurret)obj;
+            if (me.indicator != null)
             {
-                arg.indicator.SetActive(true);
+                me.indicator.SetActive(true);
             }
-            arg.health = arg.tempHealth;
+            me.health = me.tempHealth;
         }
     }
 
@@ -317,9 +317,9 @@ public class BossTurret : Enemy, ITFSMClient
 
         public override void ExecutionDone(ITFSMClient obj)
         {
-            BossTurret arg = (BossTurret)obj;
-            arg.fireTimerIsRunning = false;
-            CoroutineManager.DestroyCoroutine(arg.fireTimerCoroutine);
+            BossTurret me = (BossTurret)obj;
+            me.fireTimerIsRunning = false;
+            CoroutineManager.DestroyCoroutine(me.fireTimerCoroutine);
         }
     }
 
@@ -338,9 +338,9 @@ public class BossTurret : Enemy, ITFSMClient
 
         public override void ExecutionDone(ITFSMClient obj)
         {
-            BossTurret arg = (BossTurret)obj;
-            arg.fireTimerIsRunning = false;
-            CoroutineManager.DestroyCoroutine(arg.fireTimerCoroutine);
+            BossTurret me = (BossTurret)obj;
+            me.fireTimerIsRunning = false;
+            CoroutineManager.DestroyCoroutine(me.fireTimerCoroutine);
         }
     }
 
@@ -359,9 +359,9 @@ public class BossTurret : Enemy, ITFSMClient
 
         public override void ExecutionDone(ITFSMClient obj)
         {
-            BossTurret arg = (BossTurret)obj;
-            arg.fireTimerIsRunning = false;
-            CoroutineManager.DestroyCoroutine(arg.fireTimerCoroutine);
+            BossTurret me = (BossTurret)obj;
+            me.fireTimerIsRunning = false;
+            CoroutineManager.DestroyCoroutine(me.fireTimerCoroutine);
         }
     }
 }

@@ -94,30 +94,30 @@ public class IslandSpawn : MonoBehaviour
     GameObject Spawn(GameObject island)
     {
         float xPos = Random.Range(-40f, 40f);
-        float zRot = Random.Range(0f, 360f);
+        float yRot = Random.Range(0f, 360f);
         
         Vector3 euler = island.transform.eulerAngles;
 
-		return Instantiate(island, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
+		return Instantiate(island, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, yRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnBig(GameObject bigIsland)
     {
         float xPos = Random.Range(-60f, 60f);
-        float zRot = Random.Range(0f, 360f);
+        float yRot = Random.Range(0f, 360f);
 
         Vector3 euler = bigIsland.transform.eulerAngles;
 
-        return Instantiate(bigIsland, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
+        return Instantiate(bigIsland, new Vector3(xPos, -16.5f, 200), Quaternion.Euler(euler.x, yRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnLandmass(GameObject landmass)
     {
-        float zRot = Random.Range(0f, 360f);
+        float yRot = Random.Range(0f, 360f);
 
         Vector3 euler = landmass.transform.eulerAngles;
 
-        return Instantiate(landmass, new Vector3(-15, -16.5f, 180), Quaternion.Euler(euler.x, zRot, euler.z)) as GameObject;
+        return Instantiate(landmass, new Vector3(-15, -16.5f, 180), Quaternion.Euler(euler.x, yRot, euler.z)) as GameObject;
     }
 
     GameObject SpawnShip(GameObject ship)

@@ -65,17 +65,17 @@ public class KamikazeController : MonoBehaviour, ITFSMClient {
 		static private float finishDelay = 3.5f;
 		
 		public override void PrepareToExecute(ITFSMClient obj) {
-			KamikazeController taskManager = obj as KamikazeController;
-			taskManager.startDestroyTick = Time.time;
+			KamikazeController controller = obj as KamikazeController;
+			controller.startDestroyTick = Time.time;
 			
-			Messenger.Broadcast("BossDie", taskManager.gameObject);
+			Messenger.Broadcast("BossDie", controller.gameObject);
 		}
 		
 		public override System.Type ExecuteStateLogic(ITFSMClient obj)
 		{
-			KamikazeController taskManager = obj as KamikazeController;
+			KamikazeController controller = obj as KamikazeController;
 
-			if(Time.time > taskManager.startDestroyTick + finishDelay)
+			if(Time.time > controller.startDestroyTick + finishDelay)
 			{
 				return typeof(Idle);
 			}
@@ -85,11 +85,11 @@ public class KamikazeController : MonoBehaviour, ITFSMClient {
 		
 		public override void ExecutionDone(ITFSMClient obj)
 		{
-			KamikazeController taskManager = obj as KamikazeController;
-			taskManager.rewards.SpawnReward(taskManager.gameObject, taskManager.levelData);
+			KamikazeController controller = obj as KamikazeController;
+			controller.rewards.SpawnReward(controller.gameObject, controller.levelData);
 			
-			Messenger.Broadcast("BossRemove", taskManager.gameObject);
-			Destroy(taskManager.gameObject);
+			Messenger.Broadcast("BossRemove", controller.gameObject);
+			Destroy(controller.gameObject);
 		}
 	}
 
@@ -97,25 +97,25 @@ public class KamikazeController : MonoBehaviour, ITFSMClient {
 	{
 		public override System.Type ExecuteStateLogic(ITFSMClient obj)
 		{
-			KamikazeController taskManager = obj as KamikazeController;
+			KamikazeController controller = obj as KamikazeController;
 			
-			if(taskManager.curWave > taskManager.maxWave)
+			if(controller.curWave > controller.maxWave)
 			{
 				return typeof(DestroyController);
 			}
-			else if (Time.time > taskManager.lastWave + taskManager.waveDelay)
+			else if (Time.time > controller.lastWave + controller.waveDelay)
 			{
-				taskManager.curWave++;
-				if(taskManager.overrideFormation == 0){
-					taskManager.formationId = Random.Range(0, 5);
+				controller.curWave++;
+				if(controller.overrideFormation == 0){
+					controller.formationId = Random.Range(0, 5);
 				}
-				else if(taskManager.overrideFormation==1){
-					taskManager.formationId = Random.Range(1,3);
+				else if(controller.overrideFormation==1){
+					controller.formationId = Random.Range(1,3);
 				}
 				else{
-					taskManager.formationId = taskManager.overrideFormation;
+					controller.formationId = controller.overrideFormation;
 				}
-				taskManager.lastWave = Time.time;
+				controller.lastWave = Time.time;
 				return typeof(SpawnPlane);
 			}
 			
@@ -129,46 +129,46 @@ public class KamikazeController : MonoBehaviour, ITFSMClient {
 		
 		public override void PrepareToExecute (ITFSMClient obj)
 		{
-			KamikazeController taskManager = (KamikazeController)obj;
-			taskManager.layerCount = 0;
-			taskManager.lastSpawn = Time.time - taskManager.spawnInterval;
+			KamikazeController controller = (KamikazeController)obj;
+			controller.layerCount = 0;
+			controller.lastSpawn = Time.time - controller.spawnInterval;
 			
-			Player playerData = taskManager.levelData.playerData;
+			Player playerData = controller.levelData.playerData;
 			
 			if(playerData.IsAlive()){
 				movementLimit = playerData.movementLimit;
 			}
 
-			switch(taskManager.formationId)
+			switch(controller.formationId)
 			{
-				case 0: {taskManager.maxLayer = 3; break;}
-				case 1: {taskManager.maxLayer = 3; break;}
-				case 2: {taskManager.maxLayer = 4; break;}
-				case 3: {taskManager.maxLayer = 2; break;}
-				case 4: {taskManager.maxLayer = 8; break;}
+				case 0: {controller.maxLayer = 3; break;}
+				case 1: {controller.maxLayer = 3; break;}
+				case 2: {controller.maxLayer = 4; break;}
+				case 3: {controller.maxLayer = 2; break;}
+				case 4: {controller.maxLayer = 8; break;}
 				default: {Debug.LogError("No such formation Id"); break;}
 			}
 		}
 		
 		public override System.Type ExecuteStateLogic (ITFSMClient obj)
 		{
-			KamikazeController taskManager = (KamikazeController)obj;
-			if(taskManager.layerCount >= taskManager.maxLayer)
+			KamikazeController controller = (KamikazeController)obj;
+			if(controller.layerCount >= controller.maxLayer)
 			{
 				return typeof(Idle);
 			}
 			else
 			{
-				float randomHeight = Random.Range(taskManager.levelData.playerData.originPos.y - taskManager.levelData.playerData.heightLimit, taskManager.levelData.playerData.originPos.y + taskManager.levelData.playerData.heightLimit);
-				if(Time.time > taskManager.lastSpawn + taskManager.spawnInterval && taskManager.layerCount <  taskManager.maxLayer)
+				float randomHeight = Random.Range(controller.levelData.playerData.originPos.y - controller.levelData.playerData.heightLimit, controller.levelData.playerData.originPos.y + controller.levelData.playerData.heightLimit);
+				if(Time.time > controller.lastSpawn + controller.spawnInterval && controller.layerCount <  controller.maxLayer)
 				{
-					switch(taskManager.formationId)
+					switch(controller.formationId)
 					{
-						case 0: {FlankLeft(taskManager, randomHeight); break;}
-						case 1: {FlankRight(taskManager, randomHeight); break;}
-						case 2: {Wedge(taskManager, randomHeight); break;}
-						case 3: {Square(taskManager, randomHeight); break;}
-						case 4: {RandomSpawn(taskManager, randomHeight); break;}
+						case 0: {FlankLeft(controller, randomHeight); break;}
+						case 1: {FlankRight(controller, randomHeight); break;}
+						case 2: {Wedge(controller, randomHeight); break;}
+						case 3: {Square(controller, randomHeight); break;}
+						case 4: {RandomSpawn(controller, randomHeight); break;}
 						default: {Debug.LogError("No such formation Id"); break;}
 					}
 				}
