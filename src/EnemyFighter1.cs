@@ -103,7 +103,7 @@ public class EnemyFighter1 : RegularEnemy, ITFSMClient
                 }
             }
 
-            // Wait for the next execution of the FSM
+            // Wait for the next round of the fire timer
             yield return new CoroutineManager.WaitForSeconds(0.1f);
         }
     }

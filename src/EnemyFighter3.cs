@@ -80,7 +80,7 @@ public class EnemyFighter3 : RegularEnemy, ITFSMClient
             fighter.health = 1000;
 
             AudioController.Play("Fly Intro");
-            var heightLimit = fighter.levelData.playerObject
+            var targetY = fighter.levelData.playerObject
                 ? Random.Range(-fighter.levelData.playerData.heightLimit, fighter.levelData.playerData.heightLimit)
                 : 0;
             var originZ = fighter.levelData.playerObject ? fighter.levelData.playerData.originPos.z : 0;
@@ -92,7 +92,7 @@ public class EnemyFighter3 : RegularEnemy, ITFSMClient
                 iTween.Hash("z", 0, "time", 0.5, "delay", 1.5, "easetype", iTween.EaseType.easeInOutQuad));
             iTween.MoveTo(fighter.gameObject,
                 iTween.Hash(
-                    "z", originZ + 5, "y", heightLimit, "time", 2,
+                    "z", originZ + 5, "y", targetY, "time", 2,
                     "easetype", iTween.EaseType.easeInQuad, "oncomplete", "AlterState", "oncompleteparams",
                     typeof(Alive)));
         }

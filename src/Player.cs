@@ -21,28 +21,28 @@ public class Player : Airplane, ITFSMClient
 		public static float introAnimLength = 3;
 		public override void PrepareToExecute(ITFSMClient obj)
 		{
-			Player t = obj as Player;
+			Player player = obj as Player;
 			
 			// Health starts at 1, not 0, because UpdateHealth ignores every change while IsAlive
 			// is false, so the refill below could not add anything.
-			t.health = 1;
+			player.health = 1;
 			// The coroutine is stored in fieldRepairCoroutine, so StartRepair cannot start a
 			// second refill while this one runs. With originHealth 100 it adds 100/3*0.1, about
 			// 3.33, every 0.1 s and fills in about 3 s.
-			t.fieldRepairCoroutine = CoroutineManager.StartCoroutine(t.RegenerateHealthOnce(introAnimLength));
-			t.transform.position = new Vector3(10, 10, 0);
-			iTween.MoveTo(t.gameObject, iTween.Hash("position", t.originPos, 
+			player.fieldRepairCoroutine = CoroutineManager.StartCoroutine(player.RegenerateHealthOnce(introAnimLength));
+			player.transform.position = new Vector3(10, 10, 0);
+			iTween.MoveTo(player.gameObject, iTween.Hash("position", player.originPos, 
 													"time", introAnimLength - 0.5f, 
 													"easetype", iTween.EaseType.easeOutExpo));
 
 			// iTween sends "AlterState" to this GameObject with typeof(Idle) when the spin
 			// finishes, so the intro ends here rather than through ExecuteStateLogic.
-			iTween.RotateBy(t.gameObject, iTween.Hash("amount", new Vector3(0,0,2),
+			iTween.RotateBy(player.gameObject, iTween.Hash("amount", new Vector3(0,0,2),
 													  "time", introAnimLength,
 													  "easetype", iTween.EaseType.easeOutExpo,
 													  "oncomplete", "AlterState",
 													  "oncompleteparams", typeof(Player.Idle)));
-			AudioController.Play("Fly Intro Loud", t.myTransform);	
+			AudioController.Play("Fly Intro Loud", player.myTransform);	
 		}
 	
 		public override System.Type ExecuteStateLogic(ITFSMClient obj)
@@ -78,12 +78,12 @@ public class Player : Airplane, ITFSMClient
 		
 		public override void PrepareToExecute(ITFSMClient obj)
 		{
-			Player t = obj as Player;
+			Player player = obj as Player;
 			scrWidth = Screen.width;
 			scrHeight = Screen.height;
-			defaultY = t.levelData.optionsData.calibration;
+			defaultY = player.levelData.optionsData.calibration;
 			controlEffect = 0;
-			if(t.levelData.optionsData.invertControl)
+			if(player.levelData.optionsData.invertControl)
 				invertControl = -1;
 			else
 				invertControl = 1;
@@ -94,18 +94,18 @@ public class Player : Airplane, ITFSMClient
             Messenger.AddListener("RainingStop", OnRainingStop);
 
             // Armory slot 0 turns on passive regeneration.
-            if (t.armoryData.itemEquipped[0])
-				CoroutineManager.StartCoroutine(t.RegenerateHealth());			
-			t.fireTimerCoroutine = CoroutineManager.StartCoroutine(t.FireTimer());		
+            if (player.armoryData.itemEquipped[0])
+				CoroutineManager.StartCoroutine(player.RegenerateHealth());			
+			player.fireTimerCoroutine = CoroutineManager.StartCoroutine(player.FireTimer());		
 			AudioController.Play("Fly Normal");
 		}
 	
 		public override System.Type ExecuteStateLogic(ITFSMClient obj)
 		{
-			Player t = obj as Player;
+			Player player = obj as Player;
 			
-			float forwardMovement = 0;
-			float horizontalMovement = 0;
+			float sidewaysMovement = 0;
+			float verticalMovement = 0;
 			float tilt = 0;
 			
 			switch(controlType)
@@ -115,8 +115,8 @@ public class Player : Airplane, ITFSMClient
 					// The pad's x axis moves the plane sideways, scaled by 0.75, and its y axis
 					// moves it vertically, scaled by 0.5. controlEffect is subtracted so that rain
 					// pushes the plane while it flies.
-					forwardMovement = -analogPad.Position.x * t.speed * Time.deltaTime * 0.75f - controlEffect;
-					horizontalMovement = invertControl * analogPad.Position.y * t.speed * Time.deltaTime * 0.5f;
+					sidewaysMovement = -analogPad.Position.x * player.speed * Time.deltaTime * 0.75f - controlEffect;
+					verticalMovement = invertControl * analogPad.Position.y * player.speed * Time.deltaTime * 0.5f;
 
 					// gameMode 1 mirrors the bank angle. The sine term adds a 2-degree wobble at 6
 					// rad/s so the plane bobs even when held still.
@@ -132,10 +132,10 @@ public class Player : Airplane, ITFSMClient
 					// rounded to 1/50 steps times 18, so tilt 0.5 targets x=9. The gap between the
 					// current x and the target sets the step, and the negated Translate below
 					// moves the plane toward the target. Rain drift is tripled here.
-					forwardMovement = (t.myTransform.position.x - Mathf.Round(Input.acceleration.x*50)/50 * 18) * t.speed * Time.deltaTime * 0.2f - controlEffect*3;	
+					sidewaysMovement = (player.myTransform.position.x - Mathf.Round(Input.acceleration.x*50)/50 * 18) * player.speed * Time.deltaTime * 0.2f - controlEffect*3;	
 					// Tilt is measured from the calibrated defaultY and rounded to tenths, so a
 					// deviation under 0.05 rounds to 0 and works as a dead zone.
-					horizontalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * t.speed * Time.deltaTime * 2;	
+					verticalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * player.speed * Time.deltaTime * 2;	
 
 					if(gameMode == 1)
 						tilt = Mathf.Clamp(-Input.acceleration.x*60, -30, 30) + Mathf.Sin(Time.time*6)*2;
@@ -147,8 +147,8 @@ public class Player : Airplane, ITFSMClient
 				case 2:	
 					// Sideways speed follows the tilt directly, rounded to 1/20 steps and scaled
 					// by 2.
-					forwardMovement = -Mathf.Round((Input.acceleration.x)*20)/20 * t.speed * Time.deltaTime * 2 - controlEffect;	
-					horizontalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * t.speed * Time.deltaTime * 2;			
+					sidewaysMovement = -Mathf.Round((Input.acceleration.x)*20)/20 * player.speed * Time.deltaTime * 2 - controlEffect;	
+					verticalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * player.speed * Time.deltaTime * 2;			
 
 					if(gameMode == 1)
 						tilt = Mathf.Clamp(-Input.acceleration.x*120, -30, 30) + Mathf.Sin(Time.time*6)*2;
@@ -159,29 +159,29 @@ public class Player : Airplane, ITFSMClient
 			}
 				
 			// Movement
-			t.myTransform.Translate(-forwardMovement, Mathf.Clamp(horizontalMovement, -0.2f, 0.2f), 0, Space.World);
+			player.myTransform.Translate(-sidewaysMovement, Mathf.Clamp(verticalMovement, -0.2f, 0.2f), 0, Space.World);
 			
 			// Tilting
-			t.myTransform.localEulerAngles = Vector3.forward * Mathf.LerpAngle(t.myTransform.localEulerAngles.z, tilt, 5 *Time.deltaTime);
+			player.myTransform.localEulerAngles = Vector3.forward * Mathf.LerpAngle(player.myTransform.localEulerAngles.z, tilt, 5 *Time.deltaTime);
 			
 			// Clamp Position
-			t.myTransform.position = new Vector3(Mathf.Clamp(t.myTransform.position.x, t.originPos.x-t.movementLimit, t.originPos.x+t.movementLimit),
-												 Mathf.Clamp(t.myTransform.position.y, t.originPos.y-t.heightLimit, t.originPos.y+t.heightLimit),
-												 t.originPos.z
+			player.myTransform.position = new Vector3(Mathf.Clamp(player.myTransform.position.x, player.originPos.x-player.movementLimit, player.originPos.x+player.movementLimit),
+												 Mathf.Clamp(player.myTransform.position.y, player.originPos.y-player.heightLimit, player.originPos.y+player.heightLimit),
+												 player.originPos.z
 												 );
 			return null;
 		}
 		
 		public override void ExecutionDone(ITFSMClient obj)
 		{
-			Player t = obj as Player;
+			Player player = obj as Player;
 			
 			// Stop Health Regenerating
-			t.regenerateHealthIsRunning = false;
+			player.regenerateHealthIsRunning = false;
 
 			// Stop FireTimer
-			t.fireTimerIsRunning = false;
-			CoroutineManager.DestroyCoroutine(t.fireTimerCoroutine);
+			player.fireTimerIsRunning = false;
+			CoroutineManager.DestroyCoroutine(player.fireTimerCoroutine);
 			
 			Messenger.RemoveListener<bool>("InvertControl", OnInvertControl);
 			Messenger.RemoveListener<int>("Raining", OnRaining);
@@ -223,19 +223,19 @@ public class Player : Airplane, ITFSMClient
 	{
 		public override void PrepareToExecute(ITFSMClient obj)
 		{
-			Player t = obj as Player;
+			Player player = obj as Player;
 			
 			// On entry the plane explodes once, spins slowly, sinks 9 units below originPos at
 			// speed 5 and hides every child whose name contains "LaserSight". A second explosion
 			// and sound follow when the state is left.
-			Instantiate(t.explosion, t.myTransform.position, Quaternion.identity);
+			Instantiate(player.explosion, player.myTransform.position, Quaternion.identity);
 
-			iTween.RotateBy(t.gameObject, iTween.Hash("amount", new Vector3(0.2f, 0, 2),
+			iTween.RotateBy(player.gameObject, iTween.Hash("amount", new Vector3(0.2f, 0, 2),
 													  "time", 3f,
 													  "easetype", iTween.EaseType.linear));
-			iTween.MoveTo(t.gameObject, iTween.Hash("y", t.originPos.y - 9,
+			iTween.MoveTo(player.gameObject, iTween.Hash("y", player.originPos.y - 9,
 													"speed", 5f));
-			foreach(Transform child in t.transform)
+			foreach(Transform child in player.transform)
 			{
 				if(child.name.Contains("LaserSight"))
 					child.gameObject.SetActive(false);
@@ -249,8 +249,8 @@ public class Player : Airplane, ITFSMClient
 		
 		public override void ExecutionDone(ITFSMClient obj)
 		{
-			Player t = obj as Player;
-			Instantiate(t.explosion, t.myTransform.position, Quaternion.identity);	
+			Player player = obj as Player;
+			Instantiate(player.explosion, player.myTransform.position, Quaternion.identity);	
 			AudioController.Play("explosion");
 		}
 	}
@@ -399,17 +399,17 @@ public class Player : Airplane, ITFSMClient
 		// Scope - draw crosshair
 		if(armoryData.itemEquipped[1])
 		{
-			GameObject temp;
+			GameObject crosshairClone;
 			// Each crosshair is parented to its cannon so that it moves with the plane.
-			temp = Instantiate(crosshair, cannon1.transform.position, cannon1.transform.rotation) as GameObject;
-			temp.transform.parent = cannon1.transform;
-			temp = Instantiate(crosshair, cannon2.transform.position, cannon2.transform.rotation) as GameObject;
-			temp.transform.parent = cannon2.transform;
+			crosshairClone = Instantiate(crosshair, cannon1.transform.position, cannon1.transform.rotation) as GameObject;
+			crosshairClone.transform.parent = cannon1.transform;
+			crosshairClone = Instantiate(crosshair, cannon2.transform.position, cannon2.transform.rotation) as GameObject;
+			crosshairClone.transform.parent = cannon2.transform;
 
 			if(cannon3.activeSelf)
 			{
-				temp = Instantiate(crosshair, cannon3.transform.position, cannon3.transform.rotation) as GameObject;
-				temp.transform.parent = cannon3.transform;
+				crosshairClone = Instantiate(crosshair, cannon3.transform.position, cannon3.transform.rotation) as GameObject;
+				crosshairClone.transform.parent = cannon3.transform;
 			}
 		}
 
@@ -569,7 +569,7 @@ public class Player : Airplane, ITFSMClient
 		}
 	}
 	
-	public IEnumerable RegenerateHealthOnce(float introLength)
+	public IEnumerable RegenerateHealthOnce(float duration)
 	{
 		bool isRegenerating = true;
 		while(isRegenerating && IsAlive())
@@ -581,9 +581,9 @@ public class Player : Airplane, ITFSMClient
 			}
 			else
 			{
-				// Adds 1/introLength of full health per second, so a refill from empty takes
-				// introLength seconds. UpdateHealth caps any overshoot at originHealth.
-				UpdateHealth(originHealth / introLength * 0.1f);	
+				// Adds 1/duration of full health per second, so a refill from empty takes
+				// duration seconds. UpdateHealth caps any overshoot at originHealth.
+				UpdateHealth(originHealth / duration * 0.1f);	
 			}
 			yield return new CoroutineManager.WaitForSeconds(0.1f);
 		}
