@@ -8,8 +8,8 @@ public class AutoFix : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		float widthRatio = (float)Screen.width;
-		float heightRatio =(float)Screen.height;
-		widthRatio = widthRatio / ((16.0f/9.0f) * heightRatio);
+		float screenHeight =(float)Screen.height;
+		widthRatio = widthRatio / ((16.0f/9.0f) * screenHeight);
 		transform.localScale = new Vector3(widthRatio, 1, 1);
 	}
 	

@@ -58,7 +58,7 @@ public class CameraShake : MonoBehaviour
 			return;
 		}
 
-		float a = shakeAmount;
-		transform.localPosition = restPosition + new Vector3(Random.Range(-a, a), Random.Range(-a, a), Random.Range(-a, a));
+		float amount = shakeAmount;
+		transform.localPosition = restPosition + new Vector3(Random.Range(-amount, amount), Random.Range(-amount, amount), Random.Range(-amount, amount));
 	}
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 public class ItemController : MonoBehaviour {
 
 	public Items[] items;
-	private int count = 0;
+	private int index = 0;
 	public bool next = true;
 	
 	// Use this for initialization
@@ -22,15 +22,15 @@ public class ItemController : MonoBehaviour {
 
 	void OnClick()
 	{
-		count = System.Array.FindIndex(items, item => item.photo.activeSelf);
+		index = System.Array.FindIndex(items, item => item.photo.activeSelf);
 		if (next){
-			if (count<items.Length-1)
-				count++;
+			if (index<items.Length-1)
+				index++;
 		}
 		else
 		{
-			if (count>0)
-				count--;
+			if (index>0)
+				index--;
 		}
 		for(int i=0;i<items.Length;i++)
 		{
@@ -39,9 +39,9 @@ public class ItemController : MonoBehaviour {
 			items[i].tip.SetActive(false);
 		}
 		
-		items[count].photo.SetActive(true);
-		items[count].name.SetActive(true);
-		items[count].tip.SetActive(true);
+		items[index].photo.SetActive(true);
+		items[index].name.SetActive(true);
+		items[index].tip.SetActive(true);
 		
 	}
 }

@@ -517,11 +517,11 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
                         break;
                     case 1: // KAMIKAZE
                         KamikazeController bossKamikaze = bossObject.GetComponent<KamikazeController>();
-                        BossKamikaze bossKamikaze2 = bossKamikaze.kamikazePlane.GetComponent<BossKamikaze>();
+                        BossKamikaze kamikazePlane = bossKamikaze.kamikazePlane.GetComponent<BossKamikaze>();
                         bossKamikaze.maxWave = info.enemyData.kamikazeSpawnCount[level - 1];
-                        bossKamikaze2.health = info.enemyData.kamikazeHealth[level - 1];
-                        bossKamikaze2.damage = info.enemyData.kamikazeDamage[level - 1];
-                        bossKamikaze2.speed = info.enemyData.kamikazeSpeed[level - 1];
+                        kamikazePlane.health = info.enemyData.kamikazeHealth[level - 1];
+                        kamikazePlane.damage = info.enemyData.kamikazeDamage[level - 1];
+                        kamikazePlane.speed = info.enemyData.kamikazeSpeed[level - 1];
                         bossKamikaze.overrideFormation = info.enemyData.kamikazeAttackStyle[level - 1];
                         break;
                     case 2: // ARADO
@@ -547,10 +547,10 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
                         break;
                     case 1:
                         KamikazeController bossKamikaze = bossObject.GetComponent<KamikazeController>();
-                        BossKamikaze bossKamikaze2 = bossKamikaze.kamikazePlane.GetComponent<BossKamikaze>();
+                        BossKamikaze kamikazePlane = bossKamikaze.kamikazePlane.GetComponent<BossKamikaze>();
                         bossKamikaze.maxWave += 5;
-                        bossKamikaze2.health += 12f;
-                        bossKamikaze2.speed += 2.5f;
+                        kamikazePlane.health += 12f;
+                        kamikazePlane.speed += 2.5f;
                         break;
                     case 2:
                         BossArado bossArado = bossObject.GetComponent<BossArado>();

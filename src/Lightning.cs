@@ -8,16 +8,14 @@ public class Lightning : MonoBehaviour {
 
 	public GameObject lightningEffect;
 	private float tick=0.0f;
-	private float lifeTime  = 3.0f;
+	private float minInterval  = 3.0f;
 	
 	void FixedUpdate () {
 		
 		tick += Time.fixedDeltaTime;
 		
-		if (tick > lifeTime && (Random.value < 0.3f)) {
-			Vector3 tempVec = new Vector3(0,0,120.0f);
-			
-			GameObject.Instantiate(lightningEffect, tempVec, Quaternion.identity);
+		if (tick > minInterval && (Random.value < 0.3f)) {
+			GameObject.Instantiate(lightningEffect, new Vector3(0,0,120.0f), Quaternion.identity);
 			
 			tick = 0.0f;
 		}

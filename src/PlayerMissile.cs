@@ -62,24 +62,24 @@ public class PlayerMissile : Bullet
 	
 	void SearchTarget()
 	{
-		var g = GameObject.FindGameObjectsWithTag("Enemy");
-		System.Collections.Generic.List<GameObject> foundObject = new System.Collections.Generic.List<GameObject>();
-		for(int i = 0; i < g.Length; i++)
+		var enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		System.Collections.Generic.List<GameObject> candidates = new System.Collections.Generic.List<GameObject>();
+		for(int i = 0; i < enemies.Length; i++)
 		{
 			// Candidates are living enemies beyond z=10. When none qualify, targetObject stays
 			// null and the missile flies straight.
-			if(g[i].GetComponent<Enemy>().health > 0) {
-				if(g[i].transform.position.z > 10) {
-					foundObject.Add(g[i]);
+			if(enemies[i].GetComponent<Enemy>().health > 0) {
+				if(enemies[i].transform.position.z > 10) {
+					candidates.Add(enemies[i]);
 				}
 			}
 		}
 		
-		if(foundObject.Count > 0)
+		if(candidates.Count > 0)
 		{
-			targetObject = foundObject[0];
+			targetObject = candidates[0];
 			float distBetween = Vector3.Distance(transform.position, targetObject.transform.position);
-			foreach(GameObject go in foundObject)
+			foreach(GameObject go in candidates)
 			{
 				// isBoss flips the search to the farthest candidate, and otherwise it keeps the
 				// nearest one.

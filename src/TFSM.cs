@@ -115,13 +115,13 @@ public class TFSM {
 			statesDictionary.Remove(stateName);
 		}
 		
-		StateType obj = new StateType();
+		StateType state = new StateType();
 		
-		obj.StateName = stateName;
+		state.StateName = stateName;
 		
-		statesDictionary.Add(stateName, obj);
+		statesDictionary.Add(stateName, state);
 		
-		return obj;
+		return state;
 	}
 	
 	
@@ -131,7 +131,7 @@ public class TFSM {
 		return RegisterState<StateType>(clientType, typeof(StateType).ToString());
 	}
 	//---------------------------------------
-	//Register State with state type and ITFSM name
+	//Register State with state name and ITFSM instance
 	private StateType RegisterState<StateType>(ITFSMClient client, string stateName) where StateType : TFSMState, new()
 	{
 		return RegisterState<StateType>(client.GetType(), stateName);

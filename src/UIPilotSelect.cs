@@ -41,16 +41,16 @@ public class UIPilotSelect : MonoBehaviour {
 		GameObject.FindGameObjectWithTag("Score").GetComponent<CurrentScore>().selectedPilot = selectedItem;
 	}
 	
-	private void SelectItem(int num) {
-		selectedItem = num;
-		ShowStats(num);
+	private void SelectItem(int index) {
+		selectedItem = index;
+		ShowStats(index);
 		buttonUnlock.SetActive(false);
 		buttonSelect.SetActive(false);
 		
-		if(!savedGame.GetComponent<ArmoryStatus>().pilotUnlocked[num]) {
+		if(!savedGame.GetComponent<ArmoryStatus>().pilotUnlocked[index]) {
 			// Prices sit at itemPrice[9 + index], e.g. index 2 reads itemPrice[11]. A locked pilot
 			// the player cannot afford gets neither button.
-			if(savedGame.GetComponent<ArmoryStatus>().playerGold >= savedGame.GetComponent<ArmoryStatus>().itemPrice[9+num]) {
+			if(savedGame.GetComponent<ArmoryStatus>().playerGold >= savedGame.GetComponent<ArmoryStatus>().itemPrice[9+index]) {
 				//Enough gold to unlock
 				buttonUnlock.SetActive(true);
 			}
@@ -69,9 +69,9 @@ public class UIPilotSelect : MonoBehaviour {
 		}
 	}
 	
-	public void ShowStats(int num) {
+	public void ShowStats(int index) {
 		//Price
-		labelPrice.GetComponent<UILabel>().text = savedGame.GetComponent<ArmoryStatus>().itemPrice[9+num].ToString();
+		labelPrice.GetComponent<UILabel>().text = savedGame.GetComponent<ArmoryStatus>().itemPrice[9+index].ToString();
 		//Gold
 		labelGold.GetComponent<UILabel>().text = savedGame.GetComponent<ArmoryStatus>().playerGold.ToString();
 	}
