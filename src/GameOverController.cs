@@ -293,7 +293,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         public override void ExecutionDone( ITFSMClient obj)
         {
             GameOverController controller = obj as GameOverController;
-            float width = (controller.lblTotalGold.GetComponent<UILabel>().text.Length * controller.lblTotalGold.transform.localScale.x);
+            float width = (controller.lblTotalGold.text.Length * controller.lblTotalGold.transform.localScale.x);
             if (controller.splashObj != null)
             {
                 Instantiate(controller.splashObj, controller.lblTotalGold.transform.localPosition + Vector3.back + Vector3.left * (width / 2), Quaternion.identity);
@@ -329,7 +329,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         {
             GameOverController controller = obj as GameOverController;
 
-            float width = (controller.lblGold.GetComponent<UILabel>().text.Length * controller.lblGold.transform.localScale.x);
+            float width = (controller.lblGold.text.Length * controller.lblGold.transform.localScale.x);
             if (controller.splashObj != null)
             {
                 Instantiate(controller.splashObj, controller.lblGold.transform.localPosition + Vector3.back + Vector3.left * (width / 2), Quaternion.identity);
@@ -368,7 +368,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         {
             GameOverController controller = obj as GameOverController;
 
-            float width = (controller.lblKills.GetComponent<UILabel>().text.Length * controller.lblKills.transform.localScale.x);
+            float width = (controller.lblKills.text.Length * controller.lblKills.transform.localScale.x);
 
             if (controller.splashObj != null)
             {
@@ -405,7 +405,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         {
             GameOverController controller = obj as GameOverController;
 
-            float width = (controller.lblMedals.GetComponent<UILabel>().text.Length * controller.lblMedals.transform.localScale.x);
+            float width = (controller.lblMedals.text.Length * controller.lblMedals.transform.localScale.x);
             if (controller.splashObj != null)
             {
                 Instantiate(controller.splashObj, controller.lblMedals.transform.localPosition + Vector3.back + Vector3.left * (width / 2), Quaternion.identity);
@@ -538,7 +538,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
         {
             GameOverController controller = obj as GameOverController;
 
-            float width = (controller.lblWave.GetComponent<UILabel>().text.Length * controller.lblWave.transform.localScale.x);
+            float width = (controller.lblWave.text.Length * controller.lblWave.transform.localScale.x);
             if (controller.splashObj != null)
             {
                 Instantiate(controller.splashObj, controller.lblWave.transform.localPosition + Vector3.back + Vector3.left * (width / 2), Quaternion.identity);

@@ -175,7 +175,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override void PrepareToExecute(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
             WarningSplash warning = info.guiData.warningController;
 
             int randomBoss = -1;
@@ -210,7 +210,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
     {
         public override void PrepareToExecute(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
 			Time.timeScale = 1.0f;
             info.guiData.fadeLayer.enabled = true;
             info.fadeLayerUI.color = Color.black;
@@ -238,7 +238,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override void PrepareToExecute(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
             WarningSplash warning = info.guiData.warningController;
             gameMode = info.scoreData.selectedMode;
             
@@ -303,7 +303,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override System.Type ExecuteStateLogic(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
             int maxOnScreen;
             if (curWave <= info.enemyData.definedWave)
             {
@@ -482,7 +482,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override void PrepareToExecute(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
             int level = info.scoreData.wave;
 
             if (info.previousState.GetType() == typeof(BossMessage))
@@ -600,7 +600,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override void PrepareToExecute(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
 			if( info.optionsData.skipTutorial )
 			{
 				tutorialState = 8;
@@ -618,7 +618,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
         public override System.Type ExecuteStateLogic(ITFSMClient obj)
         {
-            LevelInfo info = (obj) as LevelInfo;
+            LevelInfo info = obj as LevelInfo;
             if (tutorialState == -1)
             {
                 if (Time.time > startTime + 1f)

@@ -20,7 +20,7 @@ public class MegaBomb : MonoBehaviour {
 		// Fade out
 		guiData = GameObject.FindGameObjectWithTag("GameController").GetComponent<LevelInfo>().guiData;
 		guiData.fadeLayer.enabled = true;
-		filledSprite = guiData.fadeLayer.GetComponent<UISprite>();
+		filledSprite = guiData.fadeLayer;
 		
 		Messenger.Broadcast<GameObject>("StartMegaBomb", gameObject);
 		filledSprite.color = Color.white;
