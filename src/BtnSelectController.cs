@@ -68,19 +68,19 @@ public class BtnSelectController : MonoBehaviour {
 	}
 	public void OnClassicSelected(){
 		if(gameModes[0].value){
-			scoreData.selectedMode = 0;
+			scoreData.selectedMode = CurrentScore.gameModes.MODE_SURVIVAL;
 			btnGo.SetActive(true);
 		}
 	}
 	public void OnFPSSelected(){
 		if(gameModes[1].value){
-			scoreData.selectedMode = 1;
+			scoreData.selectedMode = CurrentScore.gameModes.MODE_HUNTING;
 			btnGo.SetActive(true);
 		}
 	}
 	public void OnHyperSelected(){
 		if(gameModes[2].value){
-			scoreData.selectedMode = 2;
+			scoreData.selectedMode = CurrentScore.gameModes.MODE_BOMBING;
 			// For example, rank 4 hides Go and rank 5 shows it.
 			if(recordsData.playerRank < 5){
 				btnGo.SetActive(false);

@@ -48,17 +48,17 @@ public class ControllerModePage : MonoBehaviour {
 	//Defined actions for camera modes
 	public void OnCameraMode0() {
 		if(UIToggle.current == uiCameraModes[0] && uiCameraModes[0].value){
-			score.selectedMode = 0;
+			score.selectedMode = CurrentScore.gameModes.MODE_SURVIVAL;
 		}
 	}
 	public void OnCameraMode1() {
 		if(UIToggle.current == uiCameraModes[1] && uiCameraModes[1].value){
-			score.selectedMode = 1;
+			score.selectedMode = CurrentScore.gameModes.MODE_HUNTING;
 		}
 	}
 	public void OnCameraMode2() {
 		if(UIToggle.current == uiCameraModes[2] && uiCameraModes[2].value){
-			score.selectedMode = 2;
+			score.selectedMode = CurrentScore.gameModes.MODE_BOMBING;
 		}
 	}
 }

@@ -471,7 +471,7 @@ public class GameOverController : MonoBehaviour, ITFSMClient
             else
             {
                 //max rank has been reached
-                if (rank == 11)
+                if (rank == controller.recordsData.rankName.Length)
                 {
                     controller.lblRankProgession.text = "You have no life !";
                 }

@@ -55,7 +55,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
 
     private void DetermineGameSpeed()
     {
-        if (scoreData.selectedMode == 2) Time.timeScale = 2.0f;
+        if (scoreData.selectedMode == CurrentScore.gameModes.MODE_BOMBING) Time.timeScale = 2.0f;
         else Time.timeScale = 1.2f;
     }
 
@@ -313,7 +313,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
             {
                 maxOnScreen = 12;
             }
-            if (gameMode == 2)
+            if (gameMode == CurrentScore.gameModes.MODE_BOMBING)
             {
                 maxOnScreen *= 2;
             }
@@ -328,7 +328,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
                         for (int j = 0; j < enemyPerSpawnPerWave[i]; j++)
                         {
                             enemyQueue.Add(info.enemyData.regularEnemies[i]);
-                            if (gameMode == 2)
+                            if (gameMode == CurrentScore.gameModes.MODE_BOMBING)
                             {
                                 enemyQueue.Add(info.enemyData.regularEnemies[i]);
                             }
@@ -900,13 +900,13 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
             Application.Quit();
         }
 
-        if (scoreData.selectedMode == 0) //survival mode
+        if (scoreData.selectedMode == CurrentScore.gameModes.MODE_SURVIVAL) //survival mode
         {
             Camera.main.nearClipPlane = 5f;
             Camera.main.GetComponent<CameraShake>().shakeEnabled = true;
             playerData.forceField.renderer.enabled = true;
         }
-        else if (scoreData.selectedMode == 1) //hunting mode
+        else if (scoreData.selectedMode == CurrentScore.gameModes.MODE_HUNTING) //hunting mode
         {
             Camera.main.gameObject.transform.parent = playerObject.transform;
             if (scoreData.selectedPilot == 4)

@@ -120,7 +120,7 @@ public class Player : Airplane, ITFSMClient
 
 					// gameMode 1 mirrors the bank angle. The sine term adds a 2-degree wobble at 6
 					// rad/s so the plane bobs even when held still.
-					if(gameMode == 1)
+					if(gameMode == CurrentScore.gameModes.MODE_HUNTING)
 						tilt = Mathf.Clamp(-analogPad.Position.x*30, -30, 30) + Mathf.Sin(Time.time*6)*2;
 					else
 						tilt = Mathf.Clamp(analogPad.Position.x*30, -30, 30) + Mathf.Sin(Time.time*6)*2;
@@ -137,7 +137,7 @@ public class Player : Airplane, ITFSMClient
 					// deviation under 0.05 rounds to 0 and works as a dead zone.
 					verticalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * player.speed * Time.deltaTime * 2;	
 
-					if(gameMode == 1)
+					if(gameMode == CurrentScore.gameModes.MODE_HUNTING)
 						tilt = Mathf.Clamp(-Input.acceleration.x*60, -30, 30) + Mathf.Sin(Time.time*6)*2;
 					else
 						tilt = Mathf.Clamp(Input.acceleration.x*60, -30, 30) + Mathf.Sin(Time.time*6)*2;
@@ -150,7 +150,7 @@ public class Player : Airplane, ITFSMClient
 					sidewaysMovement = -Mathf.Round((Input.acceleration.x)*20)/20 * player.speed * Time.deltaTime * 2 - controlEffect;	
 					verticalMovement = invertControl*(Mathf.Round((Input.acceleration.y-defaultY)*10)/10) * player.speed * Time.deltaTime * 2;			
 
-					if(gameMode == 1)
+					if(gameMode == CurrentScore.gameModes.MODE_HUNTING)
 						tilt = Mathf.Clamp(-Input.acceleration.x*120, -30, 30) + Mathf.Sin(Time.time*6)*2;
 					else
 						tilt = Mathf.Clamp(Input.acceleration.x*120, -30, 30) + Mathf.Sin(Time.time*6)*2;
