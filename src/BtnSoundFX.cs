@@ -38,7 +38,7 @@ public class BtnSoundFX : MonoBehaviour {
 		//store value
 		optionData.optionSound = state;
 		
-		//Turn ON/OFF the Audio System
+		//Turn ON/OFF sound effects
 		if(state){
 			AudioController.SetCategoryVolume("SoundFX", 1.0f);
 		}

@@ -1,5 +1,5 @@
 /*
- * A stricter flare mission built on CountermeasureSpecialist, with higher bullet targets. When a
+ * A stricter flare mission built on CountermeasureSpecialist, with the same bullet targets. When a
  * flare stops, the started flag and the destroyed-bullet count reset, so each target must be
  * reached within a single flare.
  */

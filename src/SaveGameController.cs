@@ -53,7 +53,7 @@ public class SaveGameController : MonoBehaviour {
 		armoryStatus.itemBought[5] = false;
 		armoryStatus.itemBought[6] = false;
 
-		//Reset pulses
+		//Reset the equipped consumable
 		armoryStatus.consumablesEquipped = 0;
 	}
 	
@@ -221,7 +221,7 @@ public class SaveGameController : MonoBehaviour {
 	}
 	
 	//Load Player records from the local save data
-	//Load the win-lose-draw status in the game.
+	//Load the rank, gold, medals, waves, kills and play time.
 	public void LoadPlayerRecords(){
 		
 		Debug.Log("Loading Player Records");

@@ -9,14 +9,14 @@ using System.Collections;
 
 /* 
  * Messages Id:
- * 		1. hYou are hit!
- * 		2. Your flight has shut down
- * 		3. Its the final countdown
- * 		4. Player second life
- * 		5. You took enemy lock
- * 		6. You are locking the target
- * 		7. Pickup your own scrap
- * 		8. Low on fuel
+ * 		1. Boss (Horton or Arado)
+ * 		2. Kamikaze boss
+ * 		3. New wave
+ * 		4. Spread attack
+ * 		5. Double damage
+ * 		6. Invincibility
+ * 		7. Homing missile
+ * 		8. Mission accomplished
  */
 [System.Serializable]
 public class WarningSplash : MonoBehaviour {
@@ -62,10 +62,10 @@ public class WarningSplash : MonoBehaviour {
 			//mark as used
 			isRunning = true;
 			
-			//get first message from stack
+			//get first message from queue
 			messageObj = messagesList[0] as GameObject;
 			
-			//remove it from stack
+			//remove it from queue
 			messagesList.RemoveAt(0);
 			
 			//show message object
