@@ -515,16 +515,16 @@ public class BossArado : Enemy, ITFSMClient
     {
         Vector2 shootAngle = new Vector2(2.5f * Mathf.Sin(Time.time), 10 * Mathf.Cos(Time.time));
 
-        GameObject temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
+        GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
                                       Quaternion.Euler(180 + shootAngle.x, multiplier * shootAngle.y, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
                            Quaternion.Euler(180 + shootAngle.x, multiplier * shootAngle.y, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
@@ -532,61 +532,61 @@ public class BossArado : Enemy, ITFSMClient
     void ShootRotateSpread(Transform cannon, float multiplier)
     {
         Vector2 shootAngle = new Vector2(5 * Mathf.Sin(Time.time), 10 * Mathf.Cos(Time.time));
-        GameObject temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
+        GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
                                       Quaternion.Euler(180 + shootAngle.x, multiplier * shootAngle.y, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f,
                            Quaternion.Euler(180 + shootAngle.x, multiplier * shootAngle.y, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -2.5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -2.5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 2.5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 2.5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
 
     void ShootStraight(Transform cannon)
     {
-        GameObject temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f + cannon.right * -2f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f + cannon.right * -2f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f + cannon.right * 2f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f + cannon.right * 2f, Quaternion.Euler(180f, 0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
 
     void ShootSpread(Transform cannon)
     {
-        GameObject temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
 
     void ShootDoubleSpread(Transform cannon)
     {
-        GameObject temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        GameObject bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, -5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 5f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(180f, 5f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(185f, 0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(185f, 0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
-        temp = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(175f, 0f, 180)) as GameObject;
-        temp.GetComponent<Bullet>().damage = damage;
+        bulletGameObject = Instantiate(bullet, cannon.position + cannon.forward * 0.5f, Quaternion.Euler(175f, 0f, 180)) as GameObject;
+        bulletGameObject.GetComponent<Bullet>().damage = damage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
@@ -594,10 +594,10 @@ public class BossArado : Enemy, ITFSMClient
     void ShootRocket(Transform cannon, float rangeX, float rangeY, Vector3 originPos)
     {
         cannon.transform.LookAt(new Vector3(originPos.x + Random.Range(-rangeX, rangeX), originPos.y + Random.Range(-rangeY, rangeY), originPos.z));
-        GameObject temp = Instantiate(rocket, cannon.position + cannon.forward * 0.5f,
+        GameObject rocketGameObject = Instantiate(rocket, cannon.position + cannon.forward * 0.5f,
                      Quaternion.Euler(cannon.eulerAngles.x, cannon.eulerAngles.y, 0)) as GameObject;
        
-        temp.GetComponentInChildren<Bullet>().damage = rocketDamage;
+        rocketGameObject.GetComponentInChildren<Bullet>().damage = rocketDamage;
 
         Instantiate(muzzle, cannon.position + cannon.forward * 0.15f, Quaternion.identity);
     }
