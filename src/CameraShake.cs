@@ -58,7 +58,6 @@ public class CameraShake : MonoBehaviour
 			return;
 		}
 
-		float amount = shakeAmount;
-		transform.localPosition = restPosition + new Vector3(Random.Range(-amount, amount), Random.Range(-amount, amount), Random.Range(-amount, amount));
+		transform.localPosition = restPosition + new Vector3(Random.Range(-shakeAmount, shakeAmount), Random.Range(-shakeAmount, shakeAmount), Random.Range(-shakeAmount, shakeAmount));
 	}
 }
