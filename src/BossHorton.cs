@@ -97,7 +97,7 @@ public class BossHorton : Airplane, ITFSMClient
 
             Messenger.AddListener<GameObject> ("BossPartDie", this.OnBossPartDie);
 
-            bh.gameObject.transform.position = new Vector3(bh.myTransform.position.x,0,bh.myTransform.position.z);
+            bh.transform.position = new Vector3(bh.myTransform.position.x,0,bh.myTransform.position.z);
 
             for(int i=0;i< bh.numberOfTurret;i++)
             {

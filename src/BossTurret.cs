@@ -254,7 +254,7 @@ public class BossTurret : Enemy, ITFSMClient
             me.rigidbody.useGravity = true;
             me.rigidbody.AddForceAtPosition(new Vector3(0, 500, -500), new Vector3(me.transform.position.x + Random.value - 0.5f, me.transform.position.y, me.transform.position.z + Random.value - 0.5f), ForceMode.Impulse);
             GameObject smoke = (GameObject)Instantiate(me.smoke, me.transform.position, Quaternion.identity);
-            smoke.transform.parent = me.transform.parent.gameObject.transform;
+            smoke.transform.parent = me.transform.parent;
             Instantiate(me.explosion, me.transform.position, me.explosion.transform.rotation);
             AudioController.Play("explosion");
             Camera.main.GetComponent<CameraShake>().Shake(1, 1);

@@ -908,7 +908,7 @@ public class LevelInfo : MonoBehaviour, ITFSMClient
         }
         else if (scoreData.selectedMode == CurrentScore.gameModes.MODE_HUNTING) //hunting mode
         {
-            Camera.main.gameObject.transform.parent = playerObject.transform;
+            Camera.main.transform.parent = playerObject.transform;
             if (scoreData.selectedPilot == 4)
             {
                 Camera.main.transform.localPosition = new Vector3(0f, 0.8f, -0.5f);
